@@ -130,10 +130,9 @@ namespace selnero
                             {
                                 this.i71AllReady++;
                             }
-                            // Assigned rather than summed, so only the last human in array order
-                            // decides iAddNow. i72NextPush waits for it to reach 0 before the next
-                            // stage.
-                            Mgr.iAddNow = this.Mgr.XPlayers[i].pBaitsAdd + this.Mgr.XPlayers[i].pScoresAdd + this.Mgr.XPlayers[i].pWeightAdd;
+                            // Summed over the humans: i72NextPush waits for it to reach 0 before
+                            // the next stage.
+                            Mgr.iAddNow += this.Mgr.XPlayers[i].pBaitsAdd + this.Mgr.XPlayers[i].pScoresAdd + this.Mgr.XPlayers[i].pWeightAdd;
                         }
                     }
                 }
@@ -418,12 +417,12 @@ namespace selnero
                                 {
                                     Mgr.iMusic("");
                                     Mgr.iMusic("over");
-                                    // Final results: every human slot and every computer angler go
-                                    // into the saved ranking. Computer anglers use player number
-                                    // -1.
+                                    // Final results: every human slot not ranked yet (bait run out)
+                                    // and every computer angler go into the saved ranking. Computer
+                                    // anglers use player number -1.
                                     for (int d = 0; d < Mgr.XPlayers.Length; d++)
                                     {
-                                        Mgr.gData.iRankAdd(Mgr.XPlayers[d], Mgr.XPlayers[d].pSaoColor, (int)d);
+                                        if (!isOver(d)) Mgr.gData.iRankAdd(Mgr.XPlayers[d], Mgr.XPlayers[d].pSaoColor, (int)d);
                                     }
                                     foreach (var mPlayer in Mgr.TPlayers)
                                     {
@@ -1081,7 +1080,8 @@ namespace selnero
                     Mgr.blnCloseFlg = true;
                 }
             }
-            // Key A counts as held only for the gauge; single presses come from the pad buttons.
+            // Key A also counts as held for the gauge; single presses come from the pad buttons and
+            // the player's keys (A, X and B).
             // Only the first matching button in the else chain is taken each frame.
             for (int jj = 0; jj < Mgr.XPlayers.Length; jj++)
             {
@@ -1112,6 +1112,9 @@ namespace selnero
                 }
                 else if (input.onPress(Mgr.XPlayers[jj].pKeyA) || input.onPress(Mgr.XPlayers[jj].pKeyX) || input.onPress(Mgr.XPlayers[jj].pKeyB))
                 {
+                    Mgr.XPlayers[jj].iPush = input.onPress(Mgr.XPlayers[jj].pKeyA);
+                    Mgr.XPlayers[jj].iPushX = input.onPress(Mgr.XPlayers[jj].pKeyX);
+                    Mgr.XPlayers[jj].iPushB = input.onPress(Mgr.XPlayers[jj].pKeyB);
                 }
             }
         }

@@ -110,7 +110,7 @@ namespace selnero
         public override void HandleInput(InputState input)
         {
             // While any request is pending, all input is ignored, including back.
-            if ( Mgr.iRequest  != iReq.Non)
+            if ( Mgr.iRequest  != eRequest.iNone)
             {
                 return;
             }

@@ -183,11 +183,11 @@ namespace selnero
             // pages.
             if (iNowPage == 0)
             {
-                Mgr.iDrawButtonNavi(iSpr, new Vector2(Mgr.iCenter, Mgr.iAreaGame.Bottom - 80), new string[] { "A_アドバイス", "B_戻る" });
+                Mgr.iDrawButtonNavi(iSpr, new Vector2(Mgr.iCenter, Mgr.iAreaGame.Bottom - 80), new string[] { "A_アドバイス", "B_戻る" }, new float[] { 1, 1 }, 1f, ScreenManager.iNaviViewStyle.Yoko);
             }
             else
             {
-                Mgr.iDrawButtonNavi(iSpr, new Vector2(Mgr.iCenter, Mgr.iAreaGame.Bottom - 80), new string[] { "A_遊び方", "B_戻る" });
+                Mgr.iDrawButtonNavi(iSpr, new Vector2(Mgr.iCenter, Mgr.iAreaGame.Bottom - 80), new string[] { "A_遊び方", "B_戻る" }, new float[] { 1, 1 }, 1f, ScreenManager.iNaviViewStyle.Yoko);
             }
             iSpr.End();
 

@@ -56,7 +56,7 @@ namespace selnero
             
             // The frame only advances on the ticks where BlinkTimer100 is zero, and only while a
             // blink is already running, so the blink runs at that timer's pace.
-            if (Mgr.BlinkTimer100 == 0 && anim > 0)
+            if (BlinkTimer100 == 0 && anim > 0)
             {
                 anim++;
                 if (anim > 3) anim = 0;
@@ -102,7 +102,7 @@ namespace selnero
             }
             if (iViewVersion)
             {
-                Mgr.iDrawFont3041(new Vector2(Mgr.iAreaFull.Right - 64, 30), "Ver.1.10 2011/9/23", ScreenManager.iAlignStyle.Right);
+                Mgr.iDrawFont3041(new Vector2(Mgr.iAreaFull.Right - 64, 30), "Ver.1.10 2011/9/23", ScreenManager.iAlignStyle.Right, 1f);
             }
             
             spriteBatch.End();

@@ -2638,9 +2638,8 @@ namespace selnero
       GraphicsDevice.Clear(Color.White);
 
       iEffect["refraction"].Parameters["DisplacementScroll"].SetValue(MoveInCircle(gameTime, 0.02f));
-      // The refraction effect reads its displacement map from texture slot 1, so this must be set
-      // before the batch draws.
-      GraphicsDevice.Textures[1] =iTex["seas"];
+      // The refraction effect reads its displacement map from its DisplacementTexture parameter.
+      iEffect["refraction"].Parameters["DisplacementTexture"].SetValue(iTex["seas"]);
     
 
       SpriteBatch spriteb = new SpriteBatch(GraphicsDevice);
