@@ -1491,7 +1491,7 @@ namespace selnero
     }
     protected override void UnloadContent()
     {
-      foreach (GameScreen screen in screens)
+      foreach (GameScreen screen in screens.ToArray())
       {
         screen.UnloadContent();
       }

@@ -26,6 +26,9 @@ namespace selnero.Tests
         public readonly ScreenManager Mgr;
         public readonly string SaveDir;
         TimeSpan total;
+        int frame;
+        /// <summary>Draws one frame in this many (software OpenGL draws slowly); Update runs every frame.</summary>
+        public int DrawEvery = 1;
 
         public GameHarness()
         {
@@ -46,7 +49,8 @@ namespace selnero.Tests
             total += FrameTime;
             GameTime time = new GameTime(total, FrameTime);
             typeof(Game).GetMethod("DoUpdate", Any).Invoke(Game, new object[] { time });
-            typeof(Game).GetMethod("DoDraw", Any).Invoke(Game, new object[] { time });
+            if (++frame % DrawEvery == 0)
+                typeof(Game).GetMethod("DoDraw", Any).Invoke(Game, new object[] { time });
         }
 
         public void Frames(int count)
@@ -65,10 +69,10 @@ namespace selnero.Tests
         public void Hold(params Keys[] keys) =>
             typeof(Keyboard).GetMethod("SetKeys", Any).Invoke(null, new object[] { new List<Keys>(keys) });
 
-        /// <summary>Presses a key as a player does: held for a few frames, then released.</summary>
+        /// <summary>Presses a key as a player does: held for a frame, then released.</summary>
         public void Press(Keys key)
         {
-            Hold(key); Frames(6); Hold(); Frames(6);
+            Hold(key); Frame(); Hold(); Frame();
         }
 
         /// <summary>From the logo through the title's Start to the main menu, with the save data loaded.</summary>

@@ -19,7 +19,8 @@ namespace selnero.Tests
         public void TaggedFireballBurstsAtTheEndOfItsLife()
         {
             using var h = new GameHarness();
-            h.Frames(2);
+            // Past the logo, whose removal on Dispose would reset the menu.
+            h.RunUntil(() => h.Top<OpeningScreen>() != null, 600);
             ScreenManager m = h.Mgr;
             var lost = new List<(string tag, Vector2 pos, bool ballLive)>();
             m.PSFireBall.evLostEvent += (t, p) => lost.Add((t, p, Live(m.PSFireBall)));
