@@ -22,6 +22,8 @@ namespace selnero.Tests
     {
         const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
         static readonly TimeSpan FrameTime = TimeSpan.FromTicks(TimeSpan.TicksPerSecond / 60);
+        static readonly MethodInfo DoUpdate = typeof(Game).GetMethod("DoUpdate", Any);
+        static readonly MethodInfo DoDraw = typeof(Game).GetMethod("DoDraw", Any);
         public readonly GameStateManagementGame Game;
         public readonly ScreenManager Mgr;
         public readonly string SaveDir;
@@ -48,9 +50,9 @@ namespace selnero.Tests
         {
             total += FrameTime;
             GameTime time = new GameTime(total, FrameTime);
-            typeof(Game).GetMethod("DoUpdate", Any).Invoke(Game, new object[] { time });
+            DoUpdate.Invoke(Game, new object[] { time });
             if (++frame % DrawEvery == 0)
-                typeof(Game).GetMethod("DoDraw", Any).Invoke(Game, new object[] { time });
+                DoDraw.Invoke(Game, new object[] { time });
         }
 
         public void Frames(int count)
@@ -75,10 +77,14 @@ namespace selnero.Tests
             Hold(key); Frame(); Hold(); Frame();
         }
 
+        /// <summary>From the logo to the title screen, ready for input.</summary>
+        public void ToTitle() =>
+            RunUntil(() => Top<OpeningScreen>() is OpeningScreen s && s.ScreenState == ScreenState.Active, 600);
+
         /// <summary>From the logo through the title's Start to the main menu, with the save data loaded.</summary>
         public void StartToMenu()
         {
-            RunUntil(() => Top<OpeningScreen>() is OpeningScreen s && s.ScreenState == ScreenState.Active, 600);
+            ToTitle();
             Press(Keys.Enter);
             RunUntil(() => Top<MainMenuScreen>() != null && Mgr.iRequest == eRequest.iNone, 600);
         }

@@ -120,7 +120,7 @@ namespace selnero.Tests
         {
             using (GameHarness h = new GameHarness())
             {
-                h.RunUntil(() => h.Top<OpeningScreen>() is OpeningScreen s && s.ScreenState == ScreenState.Active, 600);
+                h.ToTitle();
                 InputState input = h.Mgr.input;
                 input.LastGamePadStates[0] = new GamePadState();
                 input.CurrentGamePadStates[0] = new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, Buttons.X);
@@ -139,7 +139,7 @@ namespace selnero.Tests
         {
             using (GameHarness h = new GameHarness())
             {
-                h.RunUntil(() => h.Top<OpeningScreen>() is OpeningScreen s && s.ScreenState == ScreenState.Active, 600);
+                h.ToTitle();
                 h.Press(Keys.Escape);
                 Assert.IsType<ExitMenuScreen>(h.Top<GameScreen>());
                 h.Press(Keys.Enter);

@@ -12,7 +12,7 @@ namespace selnero.Tests
             using (GameHarness h = new GameHarness())
             {
                 Assert.IsType<ScrLogo>(h.Top<GameScreen>());
-                h.RunUntil(() => h.Top<OpeningScreen>() is OpeningScreen s && s.ScreenState == ScreenState.Active, 600);
+                h.ToTitle();
             }
         }
 
