@@ -75,6 +75,9 @@ namespace Particles2DPipelineSample
 
                 timeLeftOver = timeToSpend;
             }
+
+            // The next update measures its movement from here.
+            position = newPosition;
         }
 
         void particleSystem_evLostEvent(string tag,Vector2 pos)

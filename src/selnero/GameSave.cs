@@ -200,6 +200,10 @@ namespace selnero
         public Dictionary<string, CsVal> Param = new Dictionary<string, CsVal>();
         public CsFish(string s)
         { }
+        public CsFish Clone()
+        {
+            return (CsFish)this.MemberwiseClone();
+        }
         public int iFeet = 0;
         public CsFLog fLog;
         public Vector2 rctGyo;
@@ -728,6 +732,7 @@ namespace selnero
             GameSaveData rl = (GameSaveData)this.MemberwiseClone();
             rl.Gyotaku = new CsFLog[this.Gyotaku.Length];
             rl.Ranking = new fRank[this.Ranking.Length];
+            rl.Aqua = (bool[])this.Aqua.Clone();
             for (int i = 0; i < rl.Gyotaku.Length; i++)
             {
                 rl.Gyotaku[i] = this.Gyotaku[i].Clone();
@@ -787,9 +792,8 @@ namespace selnero
                     }
                 }
 
-                // Writes one log entry per fish caught; more than 30 fish would go past the 30
-                // entries.
-                for (int i = 0; i < Player.pGetFish.Count; i++)
+                // Writes one log entry per fish caught, up to the 30 entries of the log.
+                for (int i = 0; i < Player.pGetFish.Count && i < Ranking[num1].logFish.Length; i++)
                 {
                     Ranking[num1].logFish[i].iSetCsFish(Player.pGetFish[i]);
                 }

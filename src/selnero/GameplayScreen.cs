@@ -1834,7 +1834,7 @@ namespace selnero
                         Mgr.XPlayers[i].pNowFising = eStateSub.Wait;
                         Mgr.XPlayers[i].pThrowCnt += .01f;
                         // Holding the press speeds the reel-in threefold.
-                        if (Mgr.XPlayers[i].iPush)
+                        if (Mgr.XPlayers[i].iPushADown)
                         {
                             Mgr.XPlayers[i].pThrowCnt += .02f;
                         }
@@ -2163,7 +2163,7 @@ namespace selnero
             {
             "_"
             };
-            if (Mgr.XPlayers[i].iPush)
+            if (Mgr.XPlayers[i].iPushADown)
             {
                 Mgr.XPlayers[i].pThrowCnt += 0.05f;
             }
@@ -2359,12 +2359,12 @@ namespace selnero
             }
         }
         /// <summary>
-        /// Hands out the shared fish from the table, not a copy, so these per-catch fields are
-        /// overwritten by the next catch of the same key. Weight is scaled by a random 0.7 to 1.0.
+        /// Hands out a copy of the fish from the table, so each catch keeps its own per-catch
+        /// fields. Weight is scaled by a random 0.7 to 1.0.
         /// </summary>
         private void SetPlayerCurFish(ref CsGameChoicePlayers cPlay, string s)
         {
-            cPlay.CurFish = Mgr.dicFish[s];
+            cPlay.CurFish = Mgr.dicFish[s].Clone();
             cPlay.CurFish.iFeet = cPlay.GetFeet();
             cPlay.CurFish.pFade = 1f;
             cPlay.CurFish.pScale = 1f - Mgr.RandomBetween(0f, 0.3f);
@@ -2375,7 +2375,7 @@ namespace selnero
         }
         private CsFish GetCurFish(string s)
         {
-            CsFish fish = Mgr.dicFish[s];
+            CsFish fish = Mgr.dicFish[s].Clone();
             fish.iFeet = 0;
             fish.pFade = 1f;
             fish.pScale = 1f - Mgr.RandomBetween(0f, 0.3f);

@@ -444,30 +444,32 @@ namespace selnero {
 
 		public bool IsMenuSelect(PlayerIndex? controllingPlayer,
 							 out PlayerIndex playerIndex) {
-			// Remembers the result in a static shared by all instances; IsMenuSelectUp reads it,
-			// so calling order within a frame matters.
-			iOldMenuSelect =
+			// Remembers a press in a static shared by all instances until IsMenuSelectUp reports
+			// its release.
+			bool select =
 				onPress(Keys.Space, controllingPlayer, out playerIndex) ||
 				onPress(Keys.Enter, controllingPlayer, out playerIndex) ||
 				onPress(Buttons.A, controllingPlayer, out playerIndex) ||
 				onPress(Buttons.Start, controllingPlayer, out playerIndex);
+			iOldMenuSelect |= select;
 
-			return iOldMenuSelect;
+			return select;
 		}
 
 		public bool IsMenuSelectUp(PlayerIndex? controllingPlayer,
 							 out PlayerIndex playerIndex) {
 
-			// t is true when none of the select inputs is freshly pressed; g is then true only if
-			// select was pressed and one of them is pressed again in this call.
-			bool t = !onPress(Keys.Space, controllingPlayer, out playerIndex) &&
-			!onPress(Keys.Enter, controllingPlayer, out playerIndex) &&
-			!onPress(Buttons.A, controllingPlayer, out playerIndex) &&
-			!onPress(Buttons.Start, controllingPlayer, out playerIndex);
+			// t is true when none of the select inputs is held; g is then true once, on the
+			// release of a select press that IsMenuSelect saw.
+			bool t = !IsDown(Keys.Space, controllingPlayer, out playerIndex) &&
+			!IsDown(Keys.Enter, controllingPlayer, out playerIndex) &&
+			!IsDown(Buttons.A, controllingPlayer, out playerIndex) &&
+			!IsDown(Buttons.Start, controllingPlayer, out playerIndex);
 
 			bool g = false;
-			if (iOldMenuSelect == true && t == false) {
+			if (iOldMenuSelect == true && t == true) {
 				g = true;
+				iOldMenuSelect = false;
 			}
 
 			return g;

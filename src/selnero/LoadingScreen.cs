@@ -74,8 +74,8 @@ namespace selnero {
                 foreach(GameScreen screen in this.screensToLoad) {
                     //---ゲームデータが有れば追加する---
                     if(screen != null) {
-                        // Null entries are skipped, and the new screens get no controlling player.
-                        Mgr.AddScreen(screen, null);
+                        // Null entries are skipped, and the new screens keep the controlling player.
+                        Mgr.AddScreen(screen, ControllingPlayer);
                     }
                 }
                 // Resets elapsed time so the time spent loading is not counted in the next update.

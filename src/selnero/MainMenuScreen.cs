@@ -326,6 +326,12 @@ namespace selnero
                     Mgr.iResetMenu("メニュー");
                     ExitScreen();
                     return;
+                case ("ゲームを終了する"):
+                    // Asks yes or no first; "はい" closes the game in MnuExit_Selected.
+                    ExitMenuScreen confirm = new ExitMenuScreen(mnu.Text);
+                    confirm.Selected += MnuExit_Selected;
+                    Mgr.AddScreen(confirm, e.PlayerIndex);
+                    return;
                 default:
                     return ;
             }

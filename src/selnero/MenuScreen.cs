@@ -99,8 +99,8 @@ namespace selnero {
             }
             if(input.IsMenuSelect(null, out playerIndex)) {//決定ボタンを押しているか
                 OnSelectEntry(selectedEntry, playerIndex);
-            } else {
-                input.IsMenuCancel(null, out playerIndex);//戻るボタンを押しているか
+            } else if(input.IsMenuCancel(null, out playerIndex)) {//戻るボタンを押しているか
+                OnCancel(playerIndex);
             }
             // With no entries selectedEntry can be -1, so this guard must stay ahead of the
             // indexing below.

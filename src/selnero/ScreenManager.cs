@@ -223,7 +223,7 @@ namespace selnero
             // Blocks until the container opens, so everything below runs in sequence.
             IAsyncRslt.AsyncWaitHandle.WaitOne();
 
-            StorageContainer container = m_StorageDv.EndOpenContainer(IAsyncRslt);
+            using StorageContainer container = m_StorageDv.EndOpenContainer(IAsyncRslt);
             IAsyncRslt.AsyncWaitHandle.Close();
             
             Boolean blnWrite = false;
@@ -258,7 +258,7 @@ namespace selnero
             else
             {
               gData = new GameSaveData();
-              Stream stream = container.CreateFile(iSaveFileName);
+              using Stream stream = container.CreateFile(iSaveFileName);
               XmlSerializer serializer = new XmlSerializer(typeof(GameSaveData));
               serializer.Serialize(stream, gData);
               stream.Close();
@@ -295,7 +295,7 @@ namespace selnero
             else
             {
               gDataVol = new GameSaveDataVolume();
-              Stream stream = container.CreateFile(iSaveFileNameVol);
+              using Stream stream = container.CreateFile(iSaveFileNameVol);
               XmlSerializer serializer = new XmlSerializer(typeof(GameSaveDataVolume));
               serializer.Serialize(stream, gDataVol);
               stream.Close();
@@ -341,7 +341,7 @@ namespace selnero
             IAsyncResult IAsyncRslt = m_StorageDv.BeginOpenContainer(iSaveFilePath, null, null);
             IAsyncRslt.AsyncWaitHandle.WaitOne();
 
-            StorageContainer container = m_StorageDv.EndOpenContainer(IAsyncRslt);
+            using StorageContainer container = m_StorageDv.EndOpenContainer(IAsyncRslt);
             IAsyncRslt.AsyncWaitHandle.Close();
             String strFile;
             // Only the settings file is written when SaveVolOnly is set. The flag is cleared
@@ -350,7 +350,7 @@ namespace selnero
             {
               XmlSerializer serializer = new XmlSerializer(typeof(GameSaveData));
               strFile = iSaveFileName;
-              Stream stream = container.CreateFile(strFile);
+              using Stream stream = container.CreateFile(strFile);
               serializer.Serialize(stream, gData);
               stream.Close();
               stream.Dispose();
@@ -359,7 +359,7 @@ namespace selnero
 
             XmlSerializer serializerVol = new XmlSerializer(typeof(GameSaveDataVolume));
             strFile = iSaveFileNameVol;
-            Stream streamVol = container.CreateFile(strFile);
+            using Stream streamVol = container.CreateFile(strFile);
             serializerVol.Serialize(streamVol, gDataVol);
             streamVol.Close();
             streamVol.Dispose();
@@ -371,8 +371,10 @@ namespace selnero
       }
       catch
       {
+        // A failed save is reported as a cancelled one, offering to select the device again.
+        iRequest = eRequest.iSaveCancel;
+        return;
       }
-      // Reached even after an exception, so the state machine never waits forever on a save.
       iRequest = eRequest.iSaveComplete;
     }
 
@@ -390,7 +392,7 @@ namespace selnero
             IAsyncResult IAsyncRslt = m_StorageDv.BeginOpenContainer(iSaveFilePath, null, null);
             IAsyncRslt.AsyncWaitHandle.WaitOne();
 
-            StorageContainer container = m_StorageDv.EndOpenContainer(IAsyncRslt);
+            using StorageContainer container = m_StorageDv.EndOpenContainer(IAsyncRslt);
             IAsyncRslt.AsyncWaitHandle.Close();
 
             XmlSerializer serializer = new XmlSerializer(typeof(GameSaveData));
@@ -398,7 +400,7 @@ namespace selnero
             // Both files are overwritten with fresh defaults, and the in-memory copies are reset
             // as well.
             gData = new GameSaveData();
-            Stream stream = container.CreateFile(iSaveFileName);
+            using Stream stream = container.CreateFile(iSaveFileName);
             serializer.Serialize(stream, gData);
             stream.Close();
             stream.Dispose();
@@ -407,7 +409,7 @@ namespace selnero
             XmlSerializer serializerVol = new XmlSerializer(typeof(GameSaveDataVolume));
             
             gDataVol = new GameSaveDataVolume();
-            Stream streamVol = container.CreateFile(iSaveFileNameVol);
+            using Stream streamVol = container.CreateFile(iSaveFileNameVol);
             serializerVol.Serialize(streamVol, gDataVol);
             streamVol.Close();
             streamVol.Dispose();
@@ -588,6 +590,8 @@ namespace selnero
 
     private IAsyncResult ShowSelector(string status)
     {
+      // Forgets the last answer, so the state machine waits for this box's.
+      messageBoxResult = null;
       string strJp = "";
       string strEn = "";
       string[] btnJp = new string[] { };
@@ -2045,7 +2049,7 @@ namespace selnero
       if (al == iAlignStyle.Center)
       {
         // Centering shifts the text left by half its width and up by half a cell.
-        iPos = iPos + new Vector2(-iwidth * iText.Length / 2 * fRate, -30 * fRate / 2);
+        iPos = iPos + new Vector2(-((int)iwidth + fIntW) * iText.Length / 2f, -30 * fRate / 2);
       }
 
       Rectangle iDest1 = new Rectangle((int)iPos.X, (int)iPos.Y, (int)(30 * fRate), (int)(41 * fRate));
@@ -2220,8 +2224,8 @@ namespace selnero
 
         if (iSound[iName].seIns.State == SoundState.Playing)
         {
-          // Pausing first makes a repeated trigger restart the sound instead of being ignored.
-          iSound[iName].seIns.Pause();//---かぶったら一回止めてやることによって
+          // Stopping first makes a repeated trigger restart the sound instead of being ignored.
+          iSound[iName].seIns.Stop();//---かぶったら一回止めてやることによって
         }
         iSound[iName].seIns.Play();//---
       }
@@ -2647,6 +2651,7 @@ namespace selnero
       spriteb.Draw(iTex["grad"], new Rectangle(0, 0, 1280, 600), new Rectangle(0,0,1024,1024), Color.White);
 
       spriteb.End();
+      spriteb.Dispose();
 
 
 
@@ -2807,6 +2812,7 @@ namespace selnero
       sb.Begin();
       sb.Draw(iSrcTex, dstRct, srcRct, Color.White);
       sb.End();
+      sb.Dispose();
     }
     #endregion
 

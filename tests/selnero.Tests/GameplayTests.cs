@@ -34,6 +34,10 @@ namespace selnero.Tests
                 h.Press(Keys.Escape);
                 h.RunUntil(() => h.Top<MainMenuScreen>() != null, 600);
 
+                // Each catch is a fish of its own, even where anglers caught the same species.
+                var caught = h.Mgr.XPlayers.Concat(h.Mgr.TPlayers).SelectMany(p => p.pGetFish).ToList();
+                Assert.Equal(caught.Count, caught.Distinct().Count());
+
                 GameSaveData d = h.Mgr.gData;
                 Assert.True(d.Gyotaku[150].iCnt > 0);
                 Assert.Single(d.Ranking, r => r.PlayerNum >= 0);

@@ -34,6 +34,20 @@ namespace selnero.Tests
             using (GameHarness h = new GameHarness())
             {
                 h.StartToMenu();
+                InputState input = h.Mgr.input;
+                PlayerIndex p;
+                foreach (Keys[] last in new[] { new Keys[0], new[] { Keys.Enter } })
+                {
+                    input.LastKeyboardStates[0] = new KeyboardState(last);
+                    input.CurrentKeyboardStates[0] = new KeyboardState(Keys.Enter);
+                    Assert.Equal(last.Length == 0, input.IsMenuSelect(null, out p));
+                    Assert.False(input.IsMenuSelectUp(null, out p));
+                }
+                input.LastKeyboardStates[0] = new KeyboardState(Keys.Enter);
+                input.CurrentKeyboardStates[0] = new KeyboardState();
+                Assert.True(input.IsMenuSelectUp(null, out p));
+                Assert.False(input.IsMenuSelectUp(null, out p));
+                h.Frames(2);
                 h.Press(Keys.Up);
                 MenuScreenPlayHelp help = Open<MenuScreenPlayHelp>(h, 0);
                 h.Press(Keys.Enter);
@@ -86,6 +100,7 @@ namespace selnero.Tests
                 CsGameChoicePlayers p = h.Mgr.XPlayers[0];
                 p.iInitPlayerScore();
                 p.pScores = 321;
+                for (int i = 0; i < 31; i++) p.pGetFish.Add(h.Mgr.dicFish["150"]);
                 h.Mgr.gData.iRankAdd(p, Color.White, 0);
                 Open<GsRanking>(h, 3);
                 h.Frames(30);
@@ -131,6 +146,23 @@ namespace selnero.Tests
                 finally { Console.SetOut(console); }
                 Assert.Contains(CsLanguage.iLanguage == 0 ? "アカウントを確認してください。" : "Please confirm it.", shown.ToString());
                 Assert.True(Guide.IsTrialMode);
+            }
+        }
+
+        [Fact]
+        public void TheGameOverMenusQuitAsksFirstThenEndsTheGame()
+        {
+            using (GameHarness h = new GameHarness())
+            {
+                h.StartToMenu();
+                h.Mgr.AddScreen(new MenuGameInit(""), null);
+                h.Frames(3);
+                h.Press(Keys.Down);
+                h.Press(Keys.Down);
+                h.Press(Keys.Enter);
+                Assert.IsType<ExitMenuScreen>(h.Top<GameScreen>());
+                h.Press(Keys.Enter);
+                h.RunUntil(() => (bool)typeof(Game).GetField("_shouldExit", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(h.Game), 600);
             }
         }
 

@@ -44,6 +44,12 @@ namespace selnero.Tests
             Assert.Equal(1, m.PsFireWorks.Count(Live));
             Assert.Contains(m.PsFireWorks.Take(4), Live);
             Assert.True(Live(m.PSFireSmoke));
+
+            // An emitter measures each frame's movement from the last position it was given.
+            var emitter = new ParticleEmitter(m.PSFireSmoke, 20f, Vector2.Zero);
+            emitter.Update(step, new Vector2(10f, 0f));
+            emitter.Update(step, new Vector2(20f, 0f));
+            Assert.Equal(new Vector2(20f, 0f), emitter.Position);
         }
     }
 }

@@ -1,5 +1,9 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Xml.Serialization;
+using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 
 namespace selnero.Tests
@@ -13,6 +17,12 @@ namespace selnero.Tests
             {
                 Assert.IsType<ScrLogo>(h.Top<GameScreen>());
                 h.ToTitle();
+                // The refraction pass that runs every frame leaves no graphics resource behind.
+                var resources = (ICollection<WeakReference>)typeof(GraphicsDevice).GetField("_resources", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .GetValue(h.Game.GraphicsDevice);
+                int count = resources.Count;
+                h.Frames(30);
+                Assert.Equal(count, resources.Count);
             }
         }
 
