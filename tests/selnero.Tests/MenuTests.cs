@@ -25,6 +25,9 @@ namespace selnero.Tests
             h.RunUntil(() => h.Top<MainMenuScreen>() != null, 300);
         }
 
+        static bool Exited(GameHarness h) =>
+            (bool)typeof(Game).GetField("_shouldExit", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(h.Game);
+
         static object Field(object o, string name) =>
             o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 
@@ -162,7 +165,7 @@ namespace selnero.Tests
                 h.Press(Keys.Enter);
                 Assert.IsType<ExitMenuScreen>(h.Top<GameScreen>());
                 h.Press(Keys.Enter);
-                h.RunUntil(() => (bool)typeof(Game).GetField("_shouldExit", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(h.Game), 600);
+                h.RunUntil(() => Exited(h), 600);
             }
         }
 
@@ -175,7 +178,7 @@ namespace selnero.Tests
                 h.Press(Keys.Escape);
                 Assert.IsType<ExitMenuScreen>(h.Top<GameScreen>());
                 h.Press(Keys.Enter);
-                h.RunUntil(() => (bool)typeof(Game).GetField("_shouldExit", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(h.Game), 600);
+                h.RunUntil(() => Exited(h), 600);
             }
         }
     }
