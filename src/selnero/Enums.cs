@@ -197,7 +197,7 @@ namespace selnero
     public enum eStateSub
     {
         /// <summary>
-        /// Sub state used for both pStateSub and pNowFising.
+        /// Sub state used for both pStateSub and pNowFishing.
         /// </summary>
         None,
         Wait,

@@ -455,7 +455,7 @@ namespace selnero
         public float pPushTime { get; set; }
         public eStateMain pStateMain { get; set; }
         public eStateSub pStateSub { get; set; }
-        public eStateSub pNowFising { get; set; }
+        public eStateSub pNowFishing { get; set; }
 
         /// <summary>
         /// Feed level for each of ten cast distance slots, held from 0 to 20.

@@ -39,7 +39,7 @@ namespace selnero
             Microsoft.Xna.Framework.Color.Silver,
             Microsoft.Xna.Framework.Color.Gold
         };
-        private bool iGameEndFlug;
+        private bool iGameEndFlag;
         private bool iGameOverAll;
         private GameTime LastGameTime;
         public int iNums;
@@ -316,17 +316,17 @@ namespace selnero
                         case iMode.i30StageInit:
                             // Stage start: decides whether the game ends, returns bait left on the
                             // hook, and prepares the next bait choice.
-                            iGameEndFlug = false; iGameOverAll = false;
+                            iGameEndFlag = false; iGameOverAll = false;
                             NokoriSpeed = 0;
                             // 全員ゲームオーバなら終了
                             if (Mgr.iPlayerMax == 0)
                             {
-                                iGameEndFlug = true;
+                                iGameEndFlag = true;
                             }
                             // 指定のステージに達したら終了
                             if (Mgr.mStageNow >= Mgr.mMaxStage) // 指定のステージに達すると終了
                             {
-                                iGameEndFlug = true;
+                                iGameEndFlag = true;
                             }
                             HamonClear();
                             {
@@ -391,7 +391,7 @@ namespace selnero
                                 }
                                 if (nums == 0)
                                 {
-                                    iGameEndFlug = true;
+                                    iGameEndFlag = true;
                                 }
                             }
                             // Stage 0 is the first pass and skips ranking. Later passes compute
@@ -400,10 +400,10 @@ namespace selnero
                             if (Mgr.mStageNow >= 1)
                             {
                                 Mgr.iNowMode = iMode.i31StageInitRankView;
-                                RaningUpDate();
+                                RankingUpDate();
                                 if (Mgr.mStageNow < Mgr.mMaxStage)
                                 {
-                                    if (!iGameEndFlug)
+                                    if (!iGameEndFlag)
                                     {
                                         Mgr.AddScreen(new GsRanking("ゲーム"), null);
                                     }
@@ -433,7 +433,7 @@ namespace selnero
                                     {
                                         if (isPlayer(a))
                                         {
-                                            // Rank from the working ranking built in RaningUpDate.
+                                            // Rank from the working ranking built in RankingUpDate.
                                             // Ranks 1 to 5 add catches to the aquarium list with
                                             // their own second argument and add to RankLevels;
                                             // other ranks add nothing.
@@ -472,7 +472,7 @@ namespace selnero
                             }
                             break;
                         case iMode.i31StageInit2:
-                            if (iGameEndFlug)
+                            if (iGameEndFlag)
                             {
                                 Mgr.iNowMode = iMode.i80GameEnd;
                             }
@@ -779,7 +779,7 @@ namespace selnero
         /// a cast power from com_Nera, and a catch roll using com_Luck draws and com_Awase. It then
         /// rebuilds the working ranking and copies ranks to human slots.
         /// </summary>
-        private void RaningUpDate()
+        private void RankingUpDate()
         {
             for (int i = 0; i < this.Mgr.TPlayers.Count; i++)
             {
@@ -1208,7 +1208,7 @@ namespace selnero
             SpriteBatch jj = Mgr.spriteBatch;
             jj.Begin();
             Mgr.DrawSkySea(jj);
-            Draw_StageBord(jj);
+            Draw_StageBoard(jj);
             Draw_Hamons();
             Draw_00PlayerSet();
             float iY;
@@ -1310,7 +1310,7 @@ namespace selnero
                     int nOy = 0;
                     // While a player is not in the Ready fishing state the drawn line is lifted by
                     // the rod-bend offset for its pattern.
-                    if (Mgr.XPlayers[b].pNowFising != eStateSub.Ready)
+                    if (Mgr.XPlayers[b].pNowFishing != eStateSub.Ready)
                     {
                         nOy = (int)(ff[Mgr.XPlayers[b].pSaoPattern]);
                     }
@@ -1377,7 +1377,7 @@ namespace selnero
                     {
                         // 水中浮き位置
                         Up_UkiPos(i);
-                        Mgr.XPlayers[i].pNowFising = eStateSub.None;
+                        Mgr.XPlayers[i].pNowFishing = eStateSub.None;
 
                         switch (Mgr.iNowMode)
                         {
@@ -1520,7 +1520,7 @@ namespace selnero
                 switch (Mgr.XPlayers[i].pStateMain)
                 {
                     case eStateMain.i640_FishingNow:
-                        Mgr.XPlayers[i].pNowFising = eStateSub.Ready;
+                        Mgr.XPlayers[i].pNowFishing = eStateSub.Ready;
                         Mgr.XPlayers[i].sDescD = new string[]
                         {
                         "A_あわせる"
@@ -1702,7 +1702,7 @@ namespace selnero
                             Mgr.XPlayers[i].pHaris = 0;
                         }
                         Mgr.iPlay("bikubiku_" + Mgr.XPlayers[i].pNum);
-                        Mgr.XPlayers[i].pNowFising = eStateSub.Wait;
+                        Mgr.XPlayers[i].pNowFishing = eStateSub.Wait;
                         iHamonAdd(i, 1.5f, 0.02f);
                         Mgr.XPlayers[i].CurHiki = null;
                         bool isHit = false;
@@ -1806,7 +1806,7 @@ namespace selnero
                         break;
 
                     case eStateMain.i641_Miss:
-                        Mgr.XPlayers[i].pNowFising = eStateSub.Wait;
+                        Mgr.XPlayers[i].pNowFishing = eStateSub.Wait;
                         if (Mgr.TTM_Total() > Mgr.XPlayers[i].pOldTime)
                         {
                             Mgr.XPlayers[i].pStateMain = eStateMain.i640_FishingNow;
@@ -1831,7 +1831,7 @@ namespace selnero
                             }
                         }
 
-                        Mgr.XPlayers[i].pNowFising = eStateSub.Wait;
+                        Mgr.XPlayers[i].pNowFishing = eStateSub.Wait;
                         Mgr.XPlayers[i].pThrowCnt += .01f;
                         // Holding the press speeds the reel-in threefold.
                         if (Mgr.XPlayers[i].iPushADown)
@@ -1859,7 +1859,7 @@ namespace selnero
                         Mgr.XPlayers[i].pPosSca = Vector2.Lerp(Mgr.XPlayers[i].pScale1, Mgr.XPlayers[i].pScale2, Mgr.XPlayers[i].pThrowCnt);
                         break;
                     case eStateMain.i660_Up:
-                        Mgr.XPlayers[i].pNowFising = eStateSub.None;
+                        Mgr.XPlayers[i].pNowFishing = eStateSub.None;
                         float sp = 0.06f;
                         Mgr.XPlayers[i].pSaoPattern = 0;
                         // Heavier fish reel in slower: 0.06 falls in steps by weight down to 0.015
@@ -1913,7 +1913,7 @@ namespace selnero
                         Mgr.XPlayers[i].pPosSca = Vector2.Lerp(Mgr.XPlayers[i].pScale1, Mgr.XPlayers[i].pScale2, Mgr.XPlayers[i].pThrowCnt);
                         break;
                     case eStateMain.i670_SaoUp:
-                        Mgr.XPlayers[i].pNowFising = eStateSub.None;
+                        Mgr.XPlayers[i].pNowFishing = eStateSub.None;
                         break;
                 }
             }
@@ -1990,7 +1990,7 @@ namespace selnero
             {
                 return;
             }
-            if (Mgr.XPlayers[i].pNowFising == eStateSub.None)
+            if (Mgr.XPlayers[i].pNowFishing == eStateSub.None)
             {
                 Draw_Uki_Normal(i, plsY);
             }
@@ -2094,7 +2094,7 @@ namespace selnero
                     Up_i631_Pocha(i);
                     break;
                 case eStateMain.i640_FishingNow:
-                    Mgr.XPlayers[i].pNowFising = eStateSub.Wait;
+                    Mgr.XPlayers[i].pNowFishing = eStateSub.Wait;
                     break;
             }
 
@@ -2148,7 +2148,7 @@ namespace selnero
         }
         private void Up_i631_Pocha(int i)
         {
-            Mgr.XPlayers[i].pNowFising = eStateSub.Wait;
+            Mgr.XPlayers[i].pNowFishing = eStateSub.Wait;
             Mgr.iStop("throw_" + Mgr.XPlayers[i].pNum);
             Mgr.iPlay("pocha_" + Mgr.XPlayers[i].pNum);
             Mgr.XPlayers[i].iAwaseCnt = 0;
@@ -2157,7 +2157,7 @@ namespace selnero
         }
         private void Up_i630_Throw(int i)
         {
-            Mgr.XPlayers[i].pNowFising = eStateSub.Wait;
+            Mgr.XPlayers[i].pNowFishing = eStateSub.Wait;
             Mgr.XPlayers[i].pThrowCnt += 0.02f;
             Mgr.XPlayers[i].sDescD = new string[]
             {
@@ -2178,7 +2178,7 @@ namespace selnero
         }
         private void Draw_Ito_Line(int i, int plsY)
         {
-            if (Mgr.XPlayers[i].pNowFising == eStateSub.None)
+            if (Mgr.XPlayers[i].pNowFishing == eStateSub.None)
             {
                 Vector2 v = new Vector2((float)Mgr.XPlayers[i].pRectScBox.Left, (float)Mgr.XPlayers[i].pRectScBox.Y);
                 int sx = (int)v.X + 82 + 32;
@@ -2280,7 +2280,7 @@ namespace selnero
         }
         private void Draw_Fish(int i, int plsY)
         {
-            if (Mgr.XPlayers[i].pNowFising == eStateSub.None && Mgr.XPlayers[i].CurFish != null)
+            if (Mgr.XPlayers[i].pNowFishing == eStateSub.None && Mgr.XPlayers[i].CurFish != null)
             {
                 if (Mgr.XPlayers[i].CurFishFadeOut)
                 {
@@ -2298,7 +2298,7 @@ namespace selnero
         }
         private void Draw_Hari(int i, int plsY)
         {
-            if (Mgr.XPlayers[i].pNowFising == eStateSub.None)
+            if (Mgr.XPlayers[i].pNowFishing == eStateSub.None)
             {
                 Rectangle r = new Rectangle(Mgr.XPlayers[i].pRectScBox.Left + itox - 26 + 2, (int)Mgr.XPlayers[i].pPosUki.Y + plsY + 100, 52, 90);
                 if (Mgr.iNowMode == iMode.i30StageInitPre)
@@ -2445,7 +2445,7 @@ namespace selnero
                 return;
             }
             Vector2 v = new Vector2((float)Mgr.XPlayers[i].pRectScBox.Left, (float)Mgr.XPlayers[i].pRectScBox.Y);
-            if (Mgr.XPlayers[i].pNowFising == eStateSub.None)
+            if (Mgr.XPlayers[i].pNowFishing == eStateSub.None)
             {
                 Mgr.spriteBatch.Draw(Mgr.iTex["sao"], v + new Vector2(0f, -430f), new Rectangle(Mgr.XPlayers[i].pSaoPattern * 120, 0, 120, 500), Microsoft.Xna.Framework.Color.White);
             }
@@ -2739,7 +2739,7 @@ namespace selnero
             A03Tobiuo,
             A04Kamo,
         }
-        private void Draw_StageBord(SpriteBatch sb)
+        private void Draw_StageBoard(SpriteBatch sb)
         {
             int iY = 36;
             int iW = 800;

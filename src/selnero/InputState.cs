@@ -272,7 +272,7 @@ namespace selnero {
 		/// Sums the last Y of each stick the frame it snaps back to exactly zero, across all four
 		/// pads; a stick that drifts to a small nonzero value never releases.
 		/// </summary>
-		public float GetThumPowerFree() {
+		public float GetThumbPowerFree() {
 			float power = 0;
 			for (int c = 0; c < 4; c++) {
 

@@ -174,11 +174,11 @@ namespace selnero
     
     public bool iOpened = false;  //保存デバイスを選択したか？
     public bool iLoaded = false; //ファイルは見つかったか？
-    public int DeviceCancelFlug = 0;
+    public int DeviceCancelFlag = 0;
     public bool SaveVolOnly = false; //保存する
 
     public eRequest iRequest;
-    public eFlug iOpeningFlug;
+    public eFlag iOpeningFlag;
     public double iLoadMaeNext;
     public string[] status = new string[] { "load?", "save?", "select?" };
     public bool iSaveUse = true;
@@ -192,7 +192,7 @@ namespace selnero
         messageBoxResult = 0; // Close
     }
 
-    public bool iDeleteGameDataFlug = false;
+    public bool iDeleteGameDataFlag = false;
     #endregion
 
     #region //データ保存
@@ -560,7 +560,7 @@ namespace selnero
         case eRequest.iDeleteComplete:
           // Forgets the device and returns to the opening screen.
           m_StorageDv = null;
-          iOpeningFlug = eFlug.None;
+          iOpeningFlag = eFlag.None;
           iRequest = eRequest.iNone;
           // Completed loads, saves and deletes all rebind the fish log records to the current
           // gData.
@@ -574,7 +574,7 @@ namespace selnero
           iSaveUse = true;
           break;
         case eRequest.iSaveComplete:
-          iOpeningFlug = eFlug.None;
+          iOpeningFlag = eFlag.None;
           iRequest = eRequest.iNone;
           iSetCsFishRefresh();
           break;
@@ -1477,7 +1477,7 @@ namespace selnero
       sb.Draw(texBack,new Rectangle(0,150,1280,600),Color.White * 0.8f);
     }
 
-    public Rectangle iGetCouldParts(int num, int xMax, int w, int h)
+    public Rectangle iGetCloudParts(int num, int xMax, int w, int h)
     {
       Rectangle iRslt = new Rectangle();
 
@@ -1839,7 +1839,7 @@ namespace selnero
 
     }
 
-    public enum eFlug : int
+    public enum eFlag : int
     {
       None = 0,
       Try = 1,

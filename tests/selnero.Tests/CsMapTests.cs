@@ -42,7 +42,7 @@ namespace selnero.Tests
                 foreach (CsGameChoicePlayers t in m.TPlayers) t.iInitPlayerScore();
                 m.cm.iAddPlayer(ref m.TPlayers, 1);
 
-                MethodInfo update = typeof(GameplayScreen).GetMethod("RaningUpDate", BindingFlags.NonPublic | BindingFlags.Instance);
+                MethodInfo update = typeof(GameplayScreen).GetMethod("RankingUpDate", BindingFlags.NonPublic | BindingFlags.Instance);
                 for (m.mStageNow = 1; m.mStageNow <= m.mMaxStage; m.mStageNow++) update.Invoke(g, null);
 
                 Assert.Equal(99, m.TPlayers.Count);
