@@ -42,9 +42,9 @@ namespace Particles2DPipelineSample
         }
 
         /// <summary>
-        /// Colour pair passed in by the caller, stored as given.
+        /// Colours passed in by the caller, stored as given.
         /// </summary>
-        public Color[] ColOutBeforAfter;
+        public Color[] ColOutBeforeAfter;
 
         public string tag;
 
@@ -68,7 +68,7 @@ namespace Particles2DPipelineSample
         /// value between -0.3 and 0.3.
         /// </summary>
         public void Initialize(Vector2 position, Vector2 velocity, Vector2 acceleration,
-                               float lifetime, float scale, float rotationSpeed, Color[] colBeforAfter )
+                               float lifetime, float scale, float rotationSpeed, Color[] colors )
         {
             Position = position;
             Velocity = velocity;
@@ -77,7 +77,7 @@ namespace Particles2DPipelineSample
             Scale = scale;
             RotationSpeed = rotationSpeed;
             TimeSinceStart = 0;
-            ColOutBeforAfter = colBeforAfter;
+            ColOutBeforeAfter = colors;
             Rotation = RandomBetween(-0.3f, 0.3f);
         }
 

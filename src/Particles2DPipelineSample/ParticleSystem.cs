@@ -6,6 +6,8 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace Particles2DPipelineSample
 {
+    public delegate void iEventParticle(string Tag, Vector2 Pos);
+
     /// <summary>
     /// Settings read from Content/&lt;name&gt;.xml. Sizes are in pixels, speeds in pixels per second.
     /// </summary>
@@ -79,13 +81,13 @@ namespace Particles2DPipelineSample
 
                 float angle = Particle.RandomBetween(0, MathHelper.TwoPi);
                 Vector2 direction = velocity == Vector2.Zero ? new Vector2((float)Math.Cos(angle), (float)Math.Sin(angle)) : velocity;
-                Vector2 v = direction * Particle.RandomBetween(settings.MinSpeed, settings.MaxSpeed) * speedScale;
+                Vector2 startVelocity = direction * Particle.RandomBetween(settings.MinSpeed, settings.MaxSpeed) * speedScale;
                 float lifetime = Particle.RandomBetween(settings.MinLifetime, settings.MaxLifetime) * lifeScale;
 
                 // Slows linearly to EndVelocity times the starting velocity over the lifetime.
-                Vector2 acceleration = v * (settings.EndVelocity - 1) / lifetime + new Vector2(0, settings.Gravity);
+                Vector2 acceleration = startVelocity * (settings.EndVelocity - 1) / lifetime + new Vector2(0, settings.Gravity);
 
-                p.Initialize(where, v, acceleration, lifetime,
+                p.Initialize(where, startVelocity, acceleration, lifetime,
                              Particle.RandomBetween(settings.MinSize, settings.MaxSize) * sizeScale,
                              Particle.RandomBetween(settings.MinRotationSpeed, settings.MaxRotationSpeed), colors);
                 p.tag = tag;
@@ -117,10 +119,10 @@ namespace Particles2DPipelineSample
                     continue;
 
                 // Picks the pair of colours the particle is between and blends them.
-                Color[] c = p.ColOutBeforAfter;
-                float t = p.TimeSinceStart / p.Lifetime * (c.Length - 1);
-                int k = Math.Min((int)t, c.Length - 2);
-                Color color = c.Length == 1 ? c[0] : Color.Lerp(c[k], c[k + 1], t - k);
+                Color[] colors = p.ColOutBeforeAfter;
+                float colorPos = p.TimeSinceStart / p.Lifetime * (colors.Length - 1);
+                int pair = Math.Min((int)colorPos, colors.Length - 2);
+                Color color = colors.Length == 1 ? colors[0] : Color.Lerp(colors[pair], colors[pair + 1], colorPos - pair);
 
                 spriteBatch.Draw(texture, p.Position, null, color, p.Rotation, origin, p.Scale / texture.Width, SpriteEffects.None, 0);
             }

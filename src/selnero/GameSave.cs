@@ -9,7 +9,6 @@ using Microsoft.Xna.Framework.Graphics;
 using System.Security.Cryptography;
 using System.Security;
 using Microsoft.Xna.Framework.Input;
-using System.Linq;
 using Particles2DPipelineSample;
 #endregion
 
@@ -66,8 +65,8 @@ namespace selnero
             try
             {
                 // Only the numeric views change here; the text in s is left as it was.
-                _d = (double)_i;
-                _f = (float)_i;
+                _d = _i;
+                _f = _i;
             }
             catch
             { }
@@ -82,7 +81,7 @@ namespace selnero
                   // Goes through the i setter, so the double first takes the truncated value and
                   // is then overwritten with the full float.
                   i = (int)_f;
-                  d = (double)_f;
+                  d = _f;
               }
               catch
               { }
@@ -113,26 +112,26 @@ namespace selnero
         /// The views are filled from most to least strict, so for "2.5" the int stays 0 and f and d
         /// become 2.5, with d parsed last and winning.
         /// </summary>
-        public CsVal(string hd, string vl)
+        public CsVal(string strHeader, string strValue)
         {
             int ii = 0;
             double dd = 0;
             float ff = 0;
-            s = vl;
-            if (int.TryParse(vl, out ii))
+            s = strValue;
+            if (int.TryParse(strValue, out ii))
             {
                 i = ii;
             }
-            if (float.TryParse(vl, out ff))
+            if (float.TryParse(strValue, out ff))
             {
                 f = ff;
             }
-            if (double.TryParse(vl, out dd))
+            if (double.TryParse(strValue, out dd))
             {
                 d = dd;
             }
 
-            var xs = vl.Split('/');
+            var xs = strValue.Split('/');
         }
     }
     /// <summary>
@@ -160,8 +159,7 @@ namespace selnero
         }
         public CsFLog Clone()
         {
-            CsFLog rl = (CsFLog)this.MemberwiseClone();
-            return rl;
+            return (CsFLog)this.MemberwiseClone();
         }
 
         /// <summary>
@@ -172,7 +170,7 @@ namespace selnero
             Key = cData.pKey;
             iFeet = cData.iFeet;
             iNm = cData.usName;
-            iStg = (int)cData.usStage;
+            iStg = cData.usStage;
             iDt = cData.usDate;
             iWei = cData.pWeightKeep;
         }
@@ -240,11 +238,9 @@ namespace selnero
         /// </summary>
         public float GetFishBikuArea(float Height)
         {
-            float Areas = 0;
             // The swim depth is a fraction read from the "泳タイプ" parameter times the given height;
             // it throws if that key is not loaded.
-            Areas = Param["泳タイプ"].f * Height;
-            return Areas;
+            return Param["泳タイプ"].f * Height;
         }
         public bool GetFishDay(enSky enSky)
         {
@@ -259,65 +255,65 @@ namespace selnero
         /// </summary>
         public bool GetFishBait(int HariNiTsuiteruBait)
         {
-            bool B1 = false;
+            bool bBite = false;
             if (HariNiTsuiteruBait >= iBaitMin && HariNiTsuiteruBait <= iBaitMin + 2)
             {
-                B1 = true;
+                bBite = true;
             }
             if (HariNiTsuiteruBait >= 5 && iBaitMin < 2)
             {
-                B1 = false;
+                bBite = false;
             }
             if (HariNiTsuiteruBait >= 3 && iBaitMin == 0)
             {
-                B1 = false;
+                bBite = false;
             }
             if (HariNiTsuiteruBait == 0 && iBaitMin > 0)
             {
-                B1 = false;
+                bBite = false;
             }
             if (HariNiTsuiteruBait == 0 && iBaitMin == 0)
             {
-                B1 = true;
+                bBite = true;
             }
-            return B1;
+            return bBite;
         }
         /// <summary>
         /// 魚の状態を判定します
         /// </summary>
         public bool GetFishMaki(int MakiCnt, int hari)
         {
-            bool B1 = false;
+            bool bBite = false;
             if (MakiCnt >= iMakiMin)
             {
-                B1 = true;
+                bBite = true;
             }
 
             if (iMakiMin == 0 && MakiCnt > 5)
             {
-                B1 = false;
+                bBite = false;
             }
             if (iMakiMin < 2 && MakiCnt > 10)
             {
-                B1 = false;
+                bBite = false;
             }
             if (iMakiMin < 3 && MakiCnt > 15)
             {
-                B1 = false;
+                bBite = false;
             }
             if (iMakiMin < 4 && MakiCnt > 20)
             {
-                B1 = false;
+                bBite = false;
             }
             if (iMakiMin > 8 && MakiCnt < 7)
             {
-                B1 = false;
+                bBite = false;
             }
             if (hari == 0)
             {
-                B1 = true;
+                bBite = true;
             }
-            return B1;
+            return bBite;
         }
 
         public int sInt(string s)
@@ -607,12 +603,11 @@ namespace selnero
             int pow = (int)Math.Floor(pPower * 9f);
             if (pow <= 0) pow = 1;
             if (pow > 9) pow = 9;
-            int aMaki = Makie[pow];
-            return aMaki;
+            return Makie[pow];
         }
         public void MakiAdd(int pls)
         {
-            for (int q = 0; q < 10; q++)
+            for (int q = 0; q < Makie.Length; q++)
             {
                 Makie[q] += pls;
                 if (Makie[q] < 0)
@@ -642,13 +637,13 @@ namespace selnero
         {
             // The screen y from 190 down to 520 maps to power 1..0 and then to slot 9..1. The
             // result is kept between 1 and 9.
-            float tmp = 1f - ((float)(y - 190f) / 330f);
-            if (tmp < 0) tmp = 0;
-            if (tmp > 1) tmp = 1;
-            int work = (int)((tmp) * 9f);
-            if (work > 9) work = 9;
-            if (work < 1) work = 1;
-            return work;
+            float fPower = 1f - ((y - 190f) / 330f);
+            if (fPower < 0) fPower = 0;
+            if (fPower > 1) fPower = 1;
+            int iSlot = (int)((fPower) * 9f);
+            if (iSlot > 9) iSlot = 9;
+            if (iSlot < 1) iSlot = 1;
+            return iSlot;
         }
         public bool GetThrowPos(string pos)
         {
@@ -660,7 +655,6 @@ namespace selnero
             // pos is a list of slot digits, for example "357", and it matches when the current
             // slot's digit appears in it.
             if (pos.IndexOf(powMoji) >= 0) ret = true;
-            int num = "123456789".IndexOf(powMoji);
             return ret;
         }
     }
@@ -751,59 +745,59 @@ namespace selnero
         public void iRankAdd(CsGameChoicePlayers Player, Color clr, int _PlayerNum)
         {
 
-            int key = Player.pScores;
-            int num1 = -1;
-            int num2 = -1;
+            int iScore = Player.pScores;
+            int iSlot = -1;
+            int iLowScore = -1;
 
             for (int i = 0; i < Ranking.Length; i++)
             {
-                if (Ranking[i].fScore < num2 || num2 == -1)
+                if (Ranking[i].fScore < iLowScore || iLowScore == -1)
                 {
-                    num1 = i;
-                    num2 = Ranking[i].fScore;
+                    iSlot = i;
+                    iLowScore = Ranking[i].fScore;
                     // An empty slot ends the search so that it is always filled before any real
                     // score is replaced.
-                    if (num2 == -1)
+                    if (iLowScore == -1)
                     {
                         break;
                     }
                 }
             }
-            if (num1 != -1)
+            if (iSlot != -1)
             {
-                Ranking[num1].fScore = key;
-                Ranking[num1].fName = Player.pName;
-                Ranking[num1].fFishLog = Player.pFishLog;
+                Ranking[iSlot].fScore = iScore;
+                Ranking[iSlot].fName = Player.pName;
+                Ranking[iSlot].fFishLog = Player.pFishLog;
 
                 DateTime dt = DateTime.Now;
-                Ranking[num1].fDate = dt.ToShortDateString() + " " + dt.ToShortTimeString();
-                Ranking[num1].fWeight = Player.pWeight;
-                Ranking[num1].fCount = Player.pGetFish.Count;
-                Ranking[num1].PlayerNum = _PlayerNum;
+                Ranking[iSlot].fDate = dt.ToShortDateString() + " " + dt.ToShortTimeString();
+                Ranking[iSlot].fWeight = Player.pWeight;
+                Ranking[iSlot].fCount = Player.pGetFish.Count;
+                Ranking[iSlot].PlayerNum = _PlayerNum;
                 if (Player.isGameOver) clr = Color.Red * 0.6f;
-                Ranking[num1].fColor = clr;
+                Ranking[iSlot].fColor = clr;
 
-                if (Ranking[num1].logFish.Length == 0)
+                if (Ranking[iSlot].logFish.Length == 0)
                 {
-                    Ranking[num1].logFish = new CsFLog[30];
-                    for (int i = 0; i < Ranking[num1].logFish.Length; i++) 
+                    Ranking[iSlot].logFish = new CsFLog[30];
+                    for (int i = 0; i < Ranking[iSlot].logFish.Length; i++) 
                     {
-                        Ranking[num1].logFish[i] = new CsFLog();
+                        Ranking[iSlot].logFish[i] = new CsFLog();
                     }
                 }
 
                 // Writes one log entry per fish caught, up to the 30 entries of the log.
-                for (int i = 0; i < Player.pGetFish.Count && i < Ranking[num1].logFish.Length; i++)
+                for (int i = 0; i < Player.pGetFish.Count && i < Ranking[iSlot].logFish.Length; i++)
                 {
-                    Ranking[num1].logFish[i].iSetCsFish(Player.pGetFish[i]);
+                    Ranking[iSlot].logFish[i].iSetCsFish(Player.pGetFish[i]);
                 }
             }
-            var Tp = from t in Ranking
+            var byScore = from t in Ranking
                       orderby t.fScore descending
                       select t;
 
             int index = 1;
-            foreach(var v in Tp)
+            foreach(var v in byScore)
             {
                 v.RankNum = index;
                 index++;
@@ -813,11 +807,11 @@ namespace selnero
         {
             // When several entries have the same player number, the last one listed is returned; 0
             // means not ranked.
-            var Tp = from t in Ranking
+            var playerEntries = from t in Ranking
                      where t.PlayerNum == _Playernum
                      select t;
             int retRank=0;
-            foreach (var v in Tp)
+            foreach (var v in playerEntries)
             {
                 retRank = v.RankNum;
             }
@@ -878,8 +872,7 @@ namespace selnero
         #region copy
         public GameSaveDataVolume Clone()
         {
-            GameSaveDataVolume rl = (GameSaveDataVolume)this.MemberwiseClone();
-            return rl;
+            return (GameSaveDataVolume)this.MemberwiseClone();
         }
         #endregion
         #region 音量設定のテキスト変換
@@ -890,24 +883,21 @@ namespace selnero
         /// <returns></returns>
         public string iGetVolumeMusic(float v)
         {
-            string iRet = "なし";
-            if (v <= 0) return iRet;
+            if (v <= 0) return "なし";
             if (v <= 0.4f) return "小さい";
             if (v <= 0.6f) return "普通";
             return "大きい";
         }
         public string iGetVolumeSE(float v)
         {
-            string iRet = "なし";
-            if (v <= 0) return iRet;
+            if (v <= 0) return "なし";
             if (v <= 0.4f) return "小さい";
             if (v <= 0.6f) return "普通";
             return "大きい";
         }
         public string iGetVibration(float v)
         {
-            string iRet = "なし";
-            if (v <= 0) return iRet;
+            if (v <= 0) return "なし";
             if (v <= 0.4f) return "弱い";
             if (v <= 0.6f) return "普通";
             return "強い";
@@ -933,9 +923,4 @@ namespace selnero
         }
     }
     #endregion
-}
-
-namespace Particles2DPipelineSample
-{
-    public delegate void iEventParticle(string Tag, Vector2 Pos);
 }

@@ -44,7 +44,7 @@ namespace selnero {
 		/// One queue per player index; index 4 or above passed to AddVibration would fall outside
 		/// this array.
 		/// </summary>
-		List<ControllerEvent>[] Vibrations = new List<ControllerEvent>[4];
+		List<ControllerEvent>[] Vibrations = new List<ControllerEvent>[MaxInputs];
 		public class ControllerEvent {
 			public double finalFrame;
 			public double frame;
@@ -59,12 +59,12 @@ namespace selnero {
 		/// effects play in the order added.
 		/// </summary>
 		public void AddVibration(PlayerIndex player, int frames, float leftMotor, float rightMotor) {
-			ControllerEvent t = new ControllerEvent();
-			t.frame = frames;
-			t.leftMotor = leftMotor;
-			t.rightMotor = rightMotor;
-			t.onplay = false;
-			Vibrations[(int)player].Add(t);
+			ControllerEvent newEvent = new ControllerEvent();
+			newEvent.frame = frames;
+			newEvent.leftMotor = leftMotor;
+			newEvent.rightMotor = rightMotor;
+			newEvent.onplay = false;
+			Vibrations[(int)player].Add(newEvent);
 
 		}
 
@@ -124,15 +124,15 @@ namespace selnero {
 				if (Vibrations[c].Count == 0 || iPause) {
 					GamePad.SetVibration((PlayerIndex)c, 0f, 0f);
 				} else {
-					ControllerEvent t = Vibrations[c][0];
-					if (!t.onplay) {
+					ControllerEvent headEvent = Vibrations[c][0];
+					if (!headEvent.onplay) {
 						// Duration is in milliseconds of game time despite the name; the deadline
 						// is fixed on the first frame the effect plays, so an effect queued while
 						// paused starts counting only once play resumes.
-						t.finalFrame = gt.TotalGameTime.TotalMilliseconds + t.frame;
-						t.onplay = true;
-						GamePad.SetVibration((PlayerIndex)c, t.leftMotor, t.rightMotor);
-					} else if (gt.TotalGameTime.TotalMilliseconds > t.finalFrame) {
+						headEvent.finalFrame = gt.TotalGameTime.TotalMilliseconds + headEvent.frame;
+						headEvent.onplay = true;
+						GamePad.SetVibration((PlayerIndex)c, headEvent.leftMotor, headEvent.rightMotor);
+					} else if (gt.TotalGameTime.TotalMilliseconds > headEvent.finalFrame) {
 						// Only the head of each queue plays; effects run back to back, and the
 						// next one starts on the following frame because the removal step does not
 						// start it.
@@ -143,13 +143,13 @@ namespace selnero {
 		}
 
 		public bool onPress(Keys key) {
-			PlayerIndex temp;
-			return onPress(key, null, out temp);
+			PlayerIndex playerIndex;
+			return onPress(key, null, out playerIndex);
 		}
 
 		public bool onPress(Buttons key) {
-			PlayerIndex temp;
-			return onPress(key, null, out temp);
+			PlayerIndex playerIndex;
+			return onPress(key, null, out playerIndex);
 		}
 
 		private static bool IsActiveGamePad(ref GamePadState gamePadState) {
@@ -183,8 +183,7 @@ namespace selnero {
 			if (controllingPlayer.HasValue) {
 				playerIndex = controllingPlayer.Value;
 				int c = (int)playerIndex;
-				bool onPress = CurrentKeyboardStates[c].IsKeyDown(key) && LastKeyboardStates[c].IsKeyUp(key);
-				return onPress;
+				return CurrentKeyboardStates[c].IsKeyDown(key) && LastKeyboardStates[c].IsKeyUp(key);
 			} else {
 				// no controlling player set, check all controllers
 				return onPress(key, PlayerIndex.One, out playerIndex) ||
@@ -274,7 +273,7 @@ namespace selnero {
 		/// </summary>
 		public float GetThumbPowerFree() {
 			float power = 0;
-			for (int c = 0; c < 4; c++) {
+			for (int c = 0; c < MaxInputs; c++) {
 
 				if (CurrentGamePadStates[c].ThumbSticks.Right.Y == 0)
 					if (LastGamePadStates[c].ThumbSticks.Right.Y != 0)
@@ -370,8 +369,7 @@ namespace selnero {
 			if (controllingPlayer.HasValue) {
 				playerIndex = controllingPlayer.Value;
 				int c = (int)playerIndex;
-				bool Presses = CurrentGamePadStates[c].IsButtonDown(button);
-				return Presses;
+				return CurrentGamePadStates[c].IsButtonDown(button);
 			} else {
 				// no controlling player set, check all controllers
 				return IsDown(button, PlayerIndex.One, out playerIndex) ||
@@ -385,16 +383,14 @@ namespace selnero {
 		/// Reads only player One, unlike the Keys overload below, which checks all four.
 		/// </summary>
 		public bool IsDown(Buttons button) {
-			PlayerIndex controllingPlayer = PlayerIndex.One;
 			PlayerIndex playerIndex;
-			return IsDown(button, controllingPlayer, out playerIndex);
+			return IsDown(button, PlayerIndex.One, out playerIndex);
 		}
 
-		public bool IsDown(Keys button) {
+		public bool IsDown(Keys key) {
 			PlayerIndex playerIndex;
 
-			bool t = IsDown(button, null, out playerIndex);
-			return t;
+			return IsDown(key, null, out playerIndex);
 
 		}
 
@@ -459,20 +455,20 @@ namespace selnero {
 		public bool IsMenuSelectUp(PlayerIndex? controllingPlayer,
 							 out PlayerIndex playerIndex) {
 
-			// t is true when none of the select inputs is held; g is then true once, on the
-			// release of a select press that IsMenuSelect saw.
-			bool t = !IsDown(Keys.Space, controllingPlayer, out playerIndex) &&
+			// bAllUp is true when none of the select inputs is held; bReleased is then true once,
+			// on the release of a select press that IsMenuSelect saw.
+			bool bAllUp = !IsDown(Keys.Space, controllingPlayer, out playerIndex) &&
 			!IsDown(Keys.Enter, controllingPlayer, out playerIndex) &&
 			!IsDown(Buttons.A, controllingPlayer, out playerIndex) &&
 			!IsDown(Buttons.Start, controllingPlayer, out playerIndex);
 
-			bool g = false;
-			if (iOldMenuSelect == true && t == true) {
-				g = true;
+			bool bReleased = false;
+			if (iOldMenuSelect == true && bAllUp == true) {
+				bReleased = true;
 				iOldMenuSelect = false;
 			}
 
-			return g;
+			return bReleased;
 		}
 
 		public bool IsMenuCancel(PlayerIndex? controllingPlayer,
