@@ -54,7 +54,7 @@ namespace selnero
             TransitionOnTime = TimeSpan.FromSeconds(0.0);
             TransitionOffTime = TimeSpan.FromSeconds(0.0);
             iScoreStar = new int[30];
-            for (int i = 0; i < 30; i++)
+            for (int i = 0; i < iScoreStar.Length; i++)
             {
                 this.iScoreStar[i] = -1;
             }
@@ -63,11 +63,11 @@ namespace selnero
         {
             Mgr.Game.ResetElapsedTime();
             Mgr.FishMarineReset();
-            foreach (var g in Mgr.GetScreens())
+            foreach (var screen in Mgr.GetScreens())
             {
-                if (g.ScreenName == "背景")
+                if (screen.ScreenName == "背景")
                 {
-                    g.ExitScreen();  // 背景画面を終了させる
+                    screen.ExitScreen();  // 背景画面を終了させる
                 }
             }
         }
@@ -106,9 +106,9 @@ namespace selnero
             {
                 // Refreshes displayed names from signed-in profiles each frame; the controller
                 // index is used directly as the slot index.
-                foreach (SignedInGamer jj in SignedInGamer.SignedInGamers)
+                foreach (SignedInGamer gamer in SignedInGamer.SignedInGamers)
                 {
-                    Mgr.XPlayers[(int)jj.PlayerIndex].pName = jj.Gamertag;
+                    Mgr.XPlayers[(int)gamer.PlayerIndex].pName = gamer.Gamertag;
                 }
                 Mgr.iPlayerMax = 0;
                 i71AllReady = 0;
@@ -184,7 +184,7 @@ namespace selnero
                     {
                         case iMode.i10GameInit:
                             InitAllPlayer();
-                            SetPlayerPosition(4);
+                            SetPlayerPosition(Mgr.XPlayers.Length);
                             Mgr.iNowMode = iMode.i20PlayerSelect;
                             Mgr.mStageNow = 0;
                             break;
@@ -422,7 +422,7 @@ namespace selnero
                                     // anglers use player number -1.
                                     for (int d = 0; d < Mgr.XPlayers.Length; d++)
                                     {
-                                        if (!isOver(d)) Mgr.gData.iRankAdd(Mgr.XPlayers[d], Mgr.XPlayers[d].pSaoColor, (int)d);
+                                        if (!isOver(d)) Mgr.gData.iRankAdd(Mgr.XPlayers[d], Mgr.XPlayers[d].pSaoColor, d);
                                     }
                                     foreach (var mPlayer in Mgr.TPlayers)
                                     {
@@ -437,8 +437,7 @@ namespace selnero
                                             // Ranks 1 to 5 add catches to the aquarium list with
                                             // their own second argument and add to RankLevels;
                                             // other ranks add nothing.
-                                            int iNow = Mgr.wkRank.iGetRank(a);
-                                            switch (iNow)
+                                            switch (Mgr.wkRank.iGetRank(a))
                                             {
                                                 case 1:
                                                     Mgr.iAddAquaListKey(Mgr.XPlayers[a].pGetFish, -1);
@@ -690,8 +689,7 @@ namespace selnero
                                 }
                                 // Casting time is 5000 - 250 × stage with no floor. By stage 20 it
                                 // would be zero or less, and the throw would fire at once.
-                                int throwSec = 5000 - Mgr.mStageNow * 250;
-                                iNextTimeSet(throwSec, "投げよう!");
+                                iNextTimeSet(5000 - Mgr.mStageNow * 250, "投げよう!");
                                 Mgr.iNowMode = iMode.i52MainPower;
                             }
                             break;
@@ -804,7 +802,7 @@ namespace selnero
                     {
                         player.pHaris = player.pBaits;
                     }
-                    player.pBaits = Convert.ToInt32(player.pBaits - player.pHaris);
+                    player.pBaits = player.pBaits - player.pHaris;
                     for (int k = 0; k < 3; k++)
                     {
                         if (this.Mgr.rndKakuPer(player.com_Maki) && player.pBaits > 5)
@@ -830,35 +828,35 @@ namespace selnero
                     player.pPower = (float)l / 9f;
                     string key = "";
                     int iMax = 0;
-                    string key2 = "000";
+                    string bestKey = "000";
                     // Keeps the highest-scoring fish that passes the hit test over com_Luck draws.
                     // "000" means no catch; with com_Luck 0 there is never a catch.
                     for (int m = 0; m < player.com_Luck; m++)
                     {
                         key = iGetRndFish(8);
-                        if (key != "000" && GetHitsFish(player, this.Mgr.mStageNow - 1, key, 0.1f) && (int)this.Mgr.dicFish[key].pScoreKeep > iMax)
+                        if (key != "000" && GetHitsFish(player, this.Mgr.mStageNow - 1, key, 0.1f) && this.Mgr.dicFish[key].pScoreKeep > iMax)
                         {
-                            iMax = (int)this.Mgr.dicFish[key].pScoreKeep;
-                            key2 = key;
+                            iMax = this.Mgr.dicFish[key].pScoreKeep;
+                            bestKey = key;
                         }
                     }
-                    if (!this.Mgr.rndKakuPer((float)player.com_Awase))
+                    if (!this.Mgr.rndKakuPer(player.com_Awase))
                     {
-                        key2 = "000";
+                        bestKey = "000";
                     }
                     // Strong computer anglers are held back: above 400 points a second strike roll
                     // must pass, and above 500 there is another 60% chance the catch is dropped.
-                    if (player.pScores > 400 && !this.Mgr.rndKakuPer((float)player.com_Awase))
+                    if (player.pScores > 400 && !this.Mgr.rndKakuPer(player.com_Awase))
                     {
-                        key2 = "000";
+                        bestKey = "000";
                     }
                     if (player.pScores > 500 && this.Mgr.rndKakuPer(60f))
                     {
-                        key2 = "000";
+                        bestKey = "000";
                     }
-                    if (key2 != "000")
+                    if (bestKey != "000")
                     {
-                        this.SetPlayerCurFish(ref player, key2);
+                        this.SetPlayerCurFish(ref player, bestKey);
                         player.pGetFish.Add(player.CurFish);
                         player.pFishLog[this.Mgr.mStageNow] = player.CurFish.pNam[CsLanguage.iLanguage];
 
@@ -891,11 +889,11 @@ namespace selnero
                     Mgr.wkRank.iRankAdd(this.Mgr.XPlayers[i], this.Mgr.XPlayers[i].pSaoColor, i);
                 }
             }
-            foreach (var xl in Mgr.wkRank.Ranking)
+            foreach (var rank in Mgr.wkRank.Ranking)
             {
-                if (xl.PlayerNum >= 0)
+                if (rank.PlayerNum >= 0)
                 {
-                    Mgr.XPlayers[xl.PlayerNum].PlayerRanking = xl.RankNum;
+                    Mgr.XPlayers[rank.PlayerNum].PlayerRanking = rank.RankNum;
                 }
             }
         }
@@ -907,11 +905,10 @@ namespace selnero
         {
             for (int b = 0; b <= chance; b++)
             {
-                int a = Mgr.iRnd.Next(0, 200);
-                string k = a.ToString("000");
-                if (Mgr.dicFish.ContainsKey(k))
+                string key = Mgr.iRnd.Next(0, 200).ToString("000");
+                if (Mgr.dicFish.ContainsKey(key))
                 {
-                    return k;
+                    return key;
                 }
             }
             return ("000");
@@ -994,35 +991,35 @@ namespace selnero
                 {
                     if (!Mgr.rndBunnoIchi(1000))
                     {
-                        Microsoft.Xna.Framework.Color nc = Microsoft.Xna.Framework.Color.Salmon;
+                        Microsoft.Xna.Framework.Color crabColor = Microsoft.Xna.Framework.Color.Salmon;
                         if (Mgr.rndKakuPer(10))
                         {
-                            nc = Microsoft.Xna.Framework.Color.Pink;
+                            crabColor = Microsoft.Xna.Framework.Color.Pink;
                         }
                         if (Mgr.rndKakuPer(5))
                         {
-                            nc = Microsoft.Xna.Framework.Color.Green;
+                            crabColor = Microsoft.Xna.Framework.Color.Green;
                         }
                         if (Mgr.rndKakuPer(5))
                         {
-                            nc = Microsoft.Xna.Framework.Color.RoyalBlue;
+                            crabColor = Microsoft.Xna.Framework.Color.RoyalBlue;
                         }
                         if (Mgr.rndKakuPer(5))
                         {
-                            nc = Microsoft.Xna.Framework.Color.Silver;
+                            crabColor = Microsoft.Xna.Framework.Color.Silver;
                         }
                         if (Mgr.rndKakuPer(2))
                         {
-                            nc = Microsoft.Xna.Framework.Color.Gold;
+                            crabColor = Microsoft.Xna.Framework.Color.Gold;
                         }
 
                         if (Mgr.rndKakuPer(50))
                         {
-                            Mgr.lstAct.Add(new ScreenManager.vAction(ScreenManager.vAction.eActType.i07CrabK, new Vector2(0f, 500f), new Vector2(Mgr.iAreaFull.Width, 500f), 2000f + Mgr.RandomBetween(0f, 15000f), Mgr.TTM_Total(), -1, nc));
+                            Mgr.lstAct.Add(new ScreenManager.vAction(ScreenManager.vAction.eActType.i07CrabK, new Vector2(0f, 500f), new Vector2(Mgr.iAreaFull.Width, 500f), 2000f + Mgr.RandomBetween(0f, 15000f), Mgr.TTM_Total(), -1, crabColor));
                         }
                         else
                         {
-                            Mgr.lstAct.Add(new ScreenManager.vAction(ScreenManager.vAction.eActType.i07CrabK, new Vector2(Mgr.iAreaFull.Width, 500f), new Vector2(-64, 500f), 2000f + Mgr.RandomBetween(0f, 15000f), Mgr.TTM_Total(), -1, nc));
+                            Mgr.lstAct.Add(new ScreenManager.vAction(ScreenManager.vAction.eActType.i07CrabK, new Vector2(Mgr.iAreaFull.Width, 500f), new Vector2(-64, 500f), 2000f + Mgr.RandomBetween(0f, 15000f), Mgr.TTM_Total(), -1, crabColor));
                         }
                     }
                     else if (Mgr.rndKakuPer(50))
@@ -1083,38 +1080,38 @@ namespace selnero
             // Key A also counts as held for the gauge; single presses come from the pad buttons and
             // the player's keys (A, X and B).
             // Only the first matching button in the else chain is taken each frame.
-            for (int jj = 0; jj < Mgr.XPlayers.Length; jj++)
+            for (int i = 0; i < Mgr.XPlayers.Length; i++)
             {
-                Mgr.XPlayers[jj].iPushADown = false;
-                if (input.IsDown(Buttons.A, new PlayerIndex?(Mgr.XPlayers[jj].pIndex), out playerIndex) || input.IsDown(Mgr.XPlayers[jj].pKeyA))
+                Mgr.XPlayers[i].iPushADown = false;
+                if (input.IsDown(Buttons.A, new PlayerIndex?(Mgr.XPlayers[i].pIndex), out playerIndex) || input.IsDown(Mgr.XPlayers[i].pKeyA))
                 {
-                    Mgr.XPlayers[jj].iPushADown = true;
+                    Mgr.XPlayers[i].iPushADown = true;
                 }
-                if (input.onPress(Buttons.A, new PlayerIndex?(Mgr.XPlayers[jj].pIndex), out playerIndex))
+                if (input.onPress(Buttons.A, new PlayerIndex?(Mgr.XPlayers[i].pIndex), out playerIndex))
                 {
-                    Mgr.XPlayers[jj].iPush = true;
+                    Mgr.XPlayers[i].iPush = true;
                 }
-                else if (input.onPress(Buttons.Start, new PlayerIndex?(Mgr.XPlayers[jj].pIndex), out playerIndex))
+                else if (input.onPress(Buttons.Start, new PlayerIndex?(Mgr.XPlayers[i].pIndex), out playerIndex))
                 {
-                    Mgr.XPlayers[jj].iPushStart = true;
+                    Mgr.XPlayers[i].iPushStart = true;
                 }
-                else if (input.onPress(Buttons.Back, new PlayerIndex?(Mgr.XPlayers[jj].pIndex), out playerIndex))
+                else if (input.onPress(Buttons.Back, new PlayerIndex?(Mgr.XPlayers[i].pIndex), out playerIndex))
                 {
-                    Mgr.XPlayers[jj].iPushBack = true;
+                    Mgr.XPlayers[i].iPushBack = true;
                 }
-                else if (input.onPress(Buttons.X, new PlayerIndex?(Mgr.XPlayers[jj].pIndex), out playerIndex))
+                else if (input.onPress(Buttons.X, new PlayerIndex?(Mgr.XPlayers[i].pIndex), out playerIndex))
                 {
-                    Mgr.XPlayers[jj].iPushX = true;
+                    Mgr.XPlayers[i].iPushX = true;
                 }
-                else if (input.onPress(Buttons.Y, new PlayerIndex?(Mgr.XPlayers[jj].pIndex), out playerIndex))
+                else if (input.onPress(Buttons.Y, new PlayerIndex?(Mgr.XPlayers[i].pIndex), out playerIndex))
                 {
-                    Mgr.XPlayers[jj].iBgRnd(Mgr.iRnd);
+                    Mgr.XPlayers[i].iBgRnd(Mgr.iRnd);
                 }
-                else if (input.onPress(Mgr.XPlayers[jj].pKeyA) || input.onPress(Mgr.XPlayers[jj].pKeyX) || input.onPress(Mgr.XPlayers[jj].pKeyB))
+                else if (input.onPress(Mgr.XPlayers[i].pKeyA) || input.onPress(Mgr.XPlayers[i].pKeyX) || input.onPress(Mgr.XPlayers[i].pKeyB))
                 {
-                    Mgr.XPlayers[jj].iPush = input.onPress(Mgr.XPlayers[jj].pKeyA);
-                    Mgr.XPlayers[jj].iPushX = input.onPress(Mgr.XPlayers[jj].pKeyX);
-                    Mgr.XPlayers[jj].iPushB = input.onPress(Mgr.XPlayers[jj].pKeyB);
+                    Mgr.XPlayers[i].iPush = input.onPress(Mgr.XPlayers[i].pKeyA);
+                    Mgr.XPlayers[i].iPushX = input.onPress(Mgr.XPlayers[i].pKeyX);
+                    Mgr.XPlayers[i].iPushB = input.onPress(Mgr.XPlayers[i].pKeyB);
                 }
             }
         }
@@ -1122,12 +1119,12 @@ namespace selnero
         /// Starts a phase timer. It resets NokoriSpeed to 0, so any shortening built up in the
         /// previous phase never carries into the new wait. The label is drawn in the stage board.
         /// </summary>
-        public void iNextTimeSet(double sec, string iMode)
+        public void iNextTimeSet(double sec, string strWaitMode)
         {
             iOldTime = Mgr.TTM_Total();
             iOldTimePlus = sec;
             NokoriSpeed = 0;
-            iWaitMode = iMode;
+            iWaitMode = strWaitMode;
         }
         /// <summary>
         /// Timer test shared by every phase: true once the total clock passes the start stamp plus
@@ -1136,14 +1133,7 @@ namespace selnero
         /// </summary>
         public bool iNextCheck()
         {
-            if (Mgr.TTM_Total() > iOldTime + iOldTimePlus - NokoriSpeed)
-            {
-                return true;
-            }
-            else
-            {
-                return false;
-            }
+            return Mgr.TTM_Total() > iOldTime + iOldTimePlus - NokoriSpeed;
         }
         /// <summary>
         /// Remaining fraction of the current wait, clamped to 0..1; 1 just after iNextTimeSet and 0
@@ -1152,18 +1142,18 @@ namespace selnero
         /// </summary>
         public float iNextGetNokori()
         {
-            double iNokori = (iOldTime + iOldTimePlus - NokoriSpeed);
+            double iDeadline = (iOldTime + iOldTimePlus - NokoriSpeed);
             double iKeika = Mgr.TTM_Total();
-            double KeikaRatio = ((double)iNokori - iKeika) / (double)(iOldTimePlus - NokoriSpeed);
-            if (KeikaRatio < 0)
+            double NokoriRatio = (iDeadline - iKeika) / (iOldTimePlus - NokoriSpeed);
+            if (NokoriRatio < 0)
             {
-                KeikaRatio = 0;
+                NokoriRatio = 0;
             }
-            if (KeikaRatio > 1)
+            if (NokoriRatio > 1)
             {
-                KeikaRatio = 1;
+                NokoriRatio = 1;
             }
-            return (float)KeikaRatio;
+            return (float)NokoriRatio;
         }
         /// <summary>
         /// Spreads boxes evenly over 1152 px starting at x 64, each 240 wide, centred in its cell.
@@ -1172,17 +1162,17 @@ namespace selnero
         /// </summary>
         private void SetPlayerPosition(int iCt)
         {
-            int iWdth = 240;
+            int iWidth = 240;
             int iY = Mgr.iAreaFull.Bottom - 170 - 36;
             int width = 1152 / iCt;
-            int getPosX = 64 + width / 2 - iWdth / 2;
+            int iPosX = 64 + width / 2 - iWidth / 2;
             for (int i = 0; i < Mgr.XPlayers.Length; i++)
             {
-                if (!isOver(i) || iCt == 4)
+                if (!isOver(i) || iCt == Mgr.XPlayers.Length)
                 {
-                    Mgr.XPlayers[i].pRectDcBox = new Rectangle(getPosX, 85, 240, 170);
-                    Mgr.XPlayers[i].pRectScBox = new Rectangle(getPosX, iY, 240, 170);
-                    getPosX += width;
+                    Mgr.XPlayers[i].pRectDcBox = new Rectangle(iPosX, 85, iWidth, 170);
+                    Mgr.XPlayers[i].pRectScBox = new Rectangle(iPosX, iY, iWidth, 170);
+                    iPosX += width;
                 }
             }
         }
@@ -1205,10 +1195,10 @@ namespace selnero
                 return;
             }
             Mgr.GraphicsDevice.Clear(ClearOptions.Target, Microsoft.Xna.Framework.Color.Black, 0, 0);
-            SpriteBatch jj = Mgr.spriteBatch;
-            jj.Begin();
-            Mgr.DrawSkySea(jj);
-            Draw_StageBoard(jj);
+            SpriteBatch spriteBatch = Mgr.spriteBatch;
+            spriteBatch.Begin();
+            Mgr.DrawSkySea(spriteBatch);
+            Draw_StageBoard(spriteBatch);
             Draw_Hamons();
             Draw_00PlayerSet();
             float iY;
@@ -1234,12 +1224,11 @@ namespace selnero
                     }
                     break;
             }
-            jj.End();
+            spriteBatch.End();
             if (this.pauseAlpha > 0f)
             {
                 // Darkens at most halfway while covered by the pause screen.
-                float alpha = MathHelper.Lerp(1f - base.TransitionAlpha, 1f, this.pauseAlpha / 2f);
-                Mgr.FadeBackBufferToBlack(alpha);
+                Mgr.FadeBackBufferToBlack(MathHelper.Lerp(1f - base.TransitionAlpha, 1f, this.pauseAlpha / 2f));
             }
         }
         private void Draw_Hamons()
@@ -1248,33 +1237,33 @@ namespace selnero
             {
                 for (int i = 0; i < Mgr.lstHamonMaki.Count; i++)
                 {
-                    eHamon x = Mgr.lstHamonMaki[i];
-                    x.iTimeNow += x.iTimeAdd;
-                    Vector2 nvSca = x.iScale;
+                    eHamon hamon = Mgr.lstHamonMaki[i];
+                    hamon.iTimeNow += hamon.iTimeAdd;
+                    Vector2 nvSca = hamon.iScale;
                     float nAlpha = 1;
 
                     // Ripple time runs 0 to about pi/2: scale grows linearly while alpha is 1 -
                     // sin(t), so it fades faster near the end. Entries are removed once time
                     // reaches 1, before the full quarter turn.
-                    if (x.iTimeNow <= 1.57f)
+                    if (hamon.iTimeNow <= 1.57f)
                     {
-                        nvSca = Vector2.Lerp(Vector2.Zero, x.iScale, x.iTimeNow / 1.57f);
+                        nvSca = Vector2.Lerp(Vector2.Zero, hamon.iScale, hamon.iTimeNow / 1.57f);
                     }
-                    if (x.iTimeNow > 1.57f)
+                    if (hamon.iTimeNow > 1.57f)
                     {
-                        x.iTimeNow = 1.57f;
+                        hamon.iTimeNow = 1.57f;
                     }
                     // ゴール付近でうすくなるスピードをはやめる
-                    nAlpha = 1f - (float)(Math.Sin(x.iTimeNow));
+                    nAlpha = 1f - (float)(Math.Sin(hamon.iTimeNow));
                     float baseSca = 200 * nvSca.X;
                     int vx = (int)(1f * baseSca);
                     int vy = (int)(1f * baseSca / 4f);
 
-                    int iFx = (int)(x.iPos.X - vx / 2 + 28);
-                    int iFy = (int)(x.iPos.Y - (10 + vy / 2));
+                    int iFx = (int)(hamon.iPos.X - vx / 2 + 28);
+                    int iFy = (int)(hamon.iPos.Y - (10 + vy / 2));
                     Rectangle desR = new Rectangle(iFx, iFy, vx, vy);
                     Mgr.spriteBatch.Draw(Mgr.iTex["hamon"], desR, new Rectangle(0, 0, 512, 128), Microsoft.Xna.Framework.Color.White * (nAlpha), 0f, new Vector2(0, 0), SpriteEffects.None, 0f);
-                    Mgr.lstHamonMaki[i] = x;
+                    Mgr.lstHamonMaki[i] = hamon;
                 }
                 for (int i = Mgr.lstHamonMaki.Count - 1; i >= 0; i--)
                 {
@@ -1358,7 +1347,7 @@ namespace selnero
                     {
                         if (Mgr.XPlayers[i].CurFish != null)
                         {
-                            Vector2 nv = new Vector2((float)Mgr.XPlayers[i].pRectScBox.Left, (float)Mgr.XPlayers[i].pRectScBox.Y);
+                            Vector2 nv = new Vector2(Mgr.XPlayers[i].pRectScBox.Left, Mgr.XPlayers[i].pRectScBox.Y);
                             Mgr.spriteBatch.DrawString(Mgr.iFont["MSG"], Mgr.XPlayers[i].CurFish.pNam[0], nv + new Vector2(3, 170), Microsoft.Xna.Framework.Color.White);
                         }
                     }
@@ -1510,7 +1499,7 @@ namespace selnero
             };
             // The float's start point sits 450 px above the score box centre; it is rebuilt every
             // frame.
-            Mgr.XPlayers[i].pPosUkiPt[0] = new Vector2((float)Mgr.XPlayers[i].pRectScBox.Center.X, (float)(Mgr.XPlayers[i].pRectScBox.Center.Y - 450));
+            Mgr.XPlayers[i].pPosUkiPt[0] = new Vector2(Mgr.XPlayers[i].pRectScBox.Center.X, Mgr.XPlayers[i].pRectScBox.Center.Y - 450);
 
         }
         private void Up_i60Fishing(int i)
@@ -1537,10 +1526,10 @@ namespace selnero
                                 // Random key from 000 to 179. Late stages with heavy chum in lane
                                 // 1 are pushed to key 150 40% of the time, and a fish that got
                                 // away comes back with a 1-in-3 chance.
-                                int rm = Mgr.iRnd.Next(0, 180);
+                                int iFishNo = Mgr.iRnd.Next(0, 180);
                                 if (Mgr.XPlayers[i].Makie[1] > 20 && Mgr.mStageNow > 8 && Mgr.rndKakuPer(40f))
                                 {
-                                    rm = 150;
+                                    iFishNo = 150;
                                 }
                                 Mgr.XPlayers[i].iHikiUkiY -= 1;
                                 if (Mgr.XPlayers[i].iHikiUkiY < 1)
@@ -1551,30 +1540,29 @@ namespace selnero
                                 {
                                     if (Mgr.rndBunnoIchi(3))
                                     {
-                                        rm = Mgr.XPlayers[i].iRepeat;
+                                        iFishNo = Mgr.XPlayers[i].iRepeat;
                                     }
                                 }
                                 Mgr.XPlayers[i].iRepeat = 0;
                                 if (Mgr.DebugFish != 0)
                                 {
-                                    rm = Mgr.DebugFish;
+                                    iFishNo = Mgr.DebugFish;
                                 }
 
-                                string k = rm.ToString("000");
-                                if (Mgr.dicFish.ContainsKey(k))
+                                string strKey = iFishNo.ToString("000");
+                                if (Mgr.dicFish.ContainsKey(strKey))
                                 {
-                                    bool isHitFish = true;
-                                    // Less time left makes bites rarer in the hit test, with a
-                                    // 0.05 floor so the odds never reach zero.
+                                    // Less time left makes bites likelier in the hit test, with a
+                                    // 0.05 floor so the odds never reach certainty.
                                     float iNoko = iNextGetNokori();
                                     if (iNoko < 0.05f)
                                     {
                                         iNoko = 0.05f;
                                     }
-                                    isHitFish = GetHitsFish(Mgr.XPlayers[i], Mgr.mStageNow, k, iNoko);
+                                    bool isHitFish = GetHitsFish(Mgr.XPlayers[i], Mgr.mStageNow, strKey, iNoko);
                                     if (isHitFish)
                                     {
-                                        SetPlayerCurFish(ref Mgr.XPlayers[i], k);
+                                        SetPlayerCurFish(ref Mgr.XPlayers[i], strKey);
                                         if (Mgr.XPlayers[i].CurFish != null)
                                         {
                                             if (Mgr.XPlayers[i].CurFish.pScore > 89)
@@ -1586,15 +1574,14 @@ namespace selnero
                                                 }
                                             }
                                         }
-                                        Mgr.XPlayers[i].CurHiki = Mgr.dicHiki[k];
+                                        Mgr.XPlayers[i].CurHiki = Mgr.dicHiki[strKey];
                                         Mgr.XPlayers[i].iHikiNow = 0;
                                         // Pause between float moves: 5 × (14 - stage) plus up to 5
                                         // for the time used, plus extras for low ranks and early
                                         // stages. Example: stage 4 with half the time left gives
                                         // 50 + 2.5.
                                         Mgr.XPlayers[i].iHikiWait = (14 - Mgr.mStageNow) * 5;
-                                        double ns = (1 - (double)iNoko) * 5;
-                                        Mgr.XPlayers[i].iHikiWait += ns;
+                                        Mgr.XPlayers[i].iHikiWait += (1 - (double)iNoko) * 5;
                                         try
                                         {
                                             if (Mgr.XPlayers[i].PlayerRanking > 5)
@@ -1642,8 +1629,7 @@ namespace selnero
                                     else
                                     {
                                         Mgr.XPlayers[i].iHikiNxtTime = Mgr.TTM_Total() + Mgr.XPlayers[i].CurHiki.lstHiki [Mgr.XPlayers[i].iHikiNow].iNxtTime + Mgr.XPlayers[i].iHikiWait;
-                                        int iOld = 0;
-                                        iOld = Mgr.XPlayers[i].iHikiUkiY;
+                                        int iOld = Mgr.XPlayers[i].iHikiUkiY;
                                         Mgr.XPlayers[i].iHikiUkiY = Mgr.XPlayers[i].CurHiki.lstHiki [Mgr.XPlayers[i].iHikiNow].iUkiY;
                                         // はまんを出すか確認
                                         if (Mgr.XPlayers[i].iHikiUkiY < iOld)
@@ -1798,7 +1784,7 @@ namespace selnero
                             Mgr.XPlayers[i].pScale1 = Mgr.XPlayers[i].pPosSca;
                             Mgr.XPlayers[i].pScale2 = new Vector2(1f, 1f);
                             Mgr.XPlayers[i].pPoint1 = Mgr.XPlayers[i].pPosUki;
-                            Mgr.XPlayers[i].pPoint2 = new Vector2((float)(Mgr.XPlayers[i].pRectScBox.Center.X + 4), (float)Mgr.XPlayers[i].pRectScBox.Center.Y);
+                            Mgr.XPlayers[i].pPoint2 = new Vector2(Mgr.XPlayers[i].pRectScBox.Center.X + 4, Mgr.XPlayers[i].pRectScBox.Center.Y);
                             Mgr.XPlayers[i].pThrowCnt = 0f;
                             Mgr.XPlayers[i].pStateMain = eStateMain.i650_Maku;
                             Mgr.iPlayLoop("reelloop_" + Mgr.XPlayers[i].pNum);
@@ -2062,13 +2048,13 @@ namespace selnero
                     // to 330 px higher) and the final float scale from 1.5 down to 0.8.
                     if (Mgr.XPlayers[i].pAction || iNextCheck())
                     {
-                        float sp = 330f * (float)Mgr.XPlayers[i].pPower;
-                        float gs = 1.5f - Mgr.XPlayers[i].pPower * 0.7f;
+                        float fDistance = 330f * Mgr.XPlayers[i].pPower;
+                        float fScale = 1.5f - Mgr.XPlayers[i].pPower * 0.7f;
                         Mgr.XPlayers[i].pThrowCnt = 0f;
                         Mgr.XPlayers[i].pScale1 = new Vector2(4f, 4f);
-                        Mgr.XPlayers[i].pScale2 = new Vector2(gs, gs);
-                        Mgr.XPlayers[i].pPoint1 = new Vector2((float)Mgr.XPlayers[i].pRectScBox.Center.X, (float)Mgr.XPlayers[i].pRectScBox.Center.Y);
-                        Mgr.XPlayers[i].pPoint2 = new Vector2((float)(Mgr.XPlayers[i].pRectScBox.Center.X + 4), 520f - sp);
+                        Mgr.XPlayers[i].pScale2 = new Vector2(fScale, fScale);
+                        Mgr.XPlayers[i].pPoint1 = new Vector2(Mgr.XPlayers[i].pRectScBox.Center.X, Mgr.XPlayers[i].pRectScBox.Center.Y);
+                        Mgr.XPlayers[i].pPoint2 = new Vector2(Mgr.XPlayers[i].pRectScBox.Center.X + 4, 520f - fDistance);
                         Mgr.XPlayers[i].pStateMain = eStateMain.i630_Throw;
                         Mgr.iStop("power_" + Mgr.XPlayers[i].pNum);
                         Mgr.iPlay("swing_" + Mgr.XPlayers[i].pNum);
@@ -2110,15 +2096,14 @@ namespace selnero
                 {
                     Mgr.XPlayers[i].pBaits -= 5;
                     Mgr.XPlayers[i].pOldTime = Mgr.TTM_Total() + 200;
-                    for (int c = 0; c < 10; c++)
+                    for (int c = 0; c < Mgr.XPlayers[i].Makie.Length; c++)
                     {
                         Mgr.XPlayers[i].Makie[c] += 5 + Mgr.iRnd.Next(0, 4);
                     }
                     // 撒き餌の波紋
                     for (int d = 0; d <= 9; d++)
                     {
-                        float fd = d;
-                        Mgr.iHamonAddMaki(0.5f + fd * 0.2f, 0.05f, new Vector2((float)Mgr.XPlayers[i].pRectDcBox.Center.X, (float)(130 + 45 * d)));
+                        Mgr.iHamonAddMaki(0.5f + d * 0.2f, 0.05f, new Vector2(Mgr.XPlayers[i].pRectDcBox.Center.X, 130 + 45 * d));
                     }
                     Mgr.iPlay("bocha_" + Mgr.XPlayers[i].pNum);
                 }
@@ -2180,7 +2165,7 @@ namespace selnero
         {
             if (Mgr.XPlayers[i].pNowFishing == eStateSub.None)
             {
-                Vector2 v = new Vector2((float)Mgr.XPlayers[i].pRectScBox.Left, (float)Mgr.XPlayers[i].pRectScBox.Y);
+                Vector2 v = new Vector2(Mgr.XPlayers[i].pRectScBox.Left, Mgr.XPlayers[i].pRectScBox.Y);
                 int sx = (int)v.X + 82 + 32;
                 int sy = (int)v.Y + -415;
                 Rectangle ItoRect = new Rectangle(sx, sy + plsY, 1, (int)Mgr.XPlayers[i].pPosUki.Y + 100 - sy);
@@ -2201,19 +2186,19 @@ namespace selnero
             int addY = (int)(Mgr.XPlayers[i].pPosSca.X * 47);
 
             Rectangle ukiRect = new Rectangle((int)Mgr.XPlayers[i].pPosUki.X, (int)Mgr.XPlayers[i].pPosUki.Y - addY + plsY, uX, uY);
-            int ck = Mgr.XPlayers[i].iHikiUkiY;
-            if (ck < 1)
+            int iUkiFrame = Mgr.XPlayers[i].iHikiUkiY;
+            if (iUkiFrame < 1)
             {
-                ck = 1;
+                iUkiFrame = 1;
             }
             if (Mgr.XPlayers[i].pStateMain == eStateMain.i630_Throw)
             {
-                ck = 0;
-                Mgr.spriteBatch.Draw(Mgr.iTex["ukis"], ukiRect, new Rectangle(56 * ck, Mgr.mStage[Mgr.mStageNow].Denki * 120, 56, 120), Microsoft.Xna.Framework.Color.White, 0f, new Vector2(0f, 0f), SpriteEffects.FlipVertically, 0f);
+                iUkiFrame = 0;
+                Mgr.spriteBatch.Draw(Mgr.iTex["ukis"], ukiRect, new Rectangle(56 * iUkiFrame, Mgr.mStage[Mgr.mStageNow].Denki * 120, 56, 120), Microsoft.Xna.Framework.Color.White, 0f, new Vector2(0f, 0f), SpriteEffects.FlipVertically, 0f);
             }
             else
             {
-                Mgr.spriteBatch.Draw(Mgr.iTex["ukis"], ukiRect, new Rectangle(56 * ck, Mgr.mStage[Mgr.mStageNow].Denki * 120, 56, 120), Microsoft.Xna.Framework.Color.White);
+                Mgr.spriteBatch.Draw(Mgr.iTex["ukis"], ukiRect, new Rectangle(56 * iUkiFrame, Mgr.mStage[Mgr.mStageNow].Denki * 120, 56, 120), Microsoft.Xna.Framework.Color.White);
             }
         }
         private void Draw_Hamon(int i)
@@ -2222,21 +2207,20 @@ namespace selnero
             {
                 for (int c = 0; c < Mgr.XPlayers[i].lstHamon.Count; c++)
                 {
-                    eHamon x = Mgr.XPlayers[i].lstHamon[c];
-                    x.iTimeNow += x.iTimeAdd;
-                    Vector2 nvSca = x.iScale;
-                    float nAlpha = 1;
+                    eHamon hamon = Mgr.XPlayers[i].lstHamon[c];
+                    hamon.iTimeNow += hamon.iTimeAdd;
+                    Vector2 nvSca = hamon.iScale;
 
-                    if (x.iTimeNow <= 1.57f)
+                    if (hamon.iTimeNow <= 1.57f)
                     {
-                        nvSca = Vector2.Lerp(Vector2.Zero, x.iScale, x.iTimeNow / 1.57f);
+                        nvSca = Vector2.Lerp(Vector2.Zero, hamon.iScale, hamon.iTimeNow / 1.57f);
                     }
-                    if (x.iTimeNow > 1.57f)
+                    if (hamon.iTimeNow > 1.57f)
                     {
-                        x.iTimeNow = 1.57f;
+                        hamon.iTimeNow = 1.57f;
                     }
                     // ゴール付近でうすくなるスピードをはやめる
-                    nAlpha = 1f - (float)(Math.Sin(x.iTimeNow));
+                    float nAlpha = 1f - (float)(Math.Sin(hamon.iTimeNow));
                     float baseSca = 200 * nvSca.X * Mgr.XPlayers[i].pPosSca.X;
                     int vx = (int)(Mgr.XPlayers[i].pPosSca.X * baseSca);
                     int vy = (int)(Mgr.XPlayers[i].pPosSca.X * baseSca / 4f);
@@ -2244,7 +2228,7 @@ namespace selnero
                     int iFy = (int)(Mgr.XPlayers[i].pPosUki.Y - (int)(Mgr.XPlayers[i].pPosSca.X * 5 + vy / 2));
                     Rectangle desR = new Rectangle(iFx, iFy, vx, vy);
                     Mgr.spriteBatch.Draw(Mgr.iTex["hamon"], desR, new Rectangle(0, 0, 512, 128), Microsoft.Xna.Framework.Color.White * (nAlpha), 0f, new Vector2(0, 0), SpriteEffects.None, 0f);
-                    Mgr.XPlayers[i].lstHamon[c] = x;
+                    Mgr.XPlayers[i].lstHamon[c] = hamon;
                 }
                 for (int c = Mgr.XPlayers[i].lstHamon.Count - 1; c >= 0; c--)
                 {
@@ -2290,10 +2274,10 @@ namespace selnero
                 {
                     Mgr.XPlayers[i].CurFishAlpha = 1f;
                 }
-                float iA = Mgr.XPlayers[i].CurFishAlpha;
-                string iTN = Mgr.XPlayers[i].CurFish.pKey;
-                Rectangle rct = new Rectangle((int)Mgr.XPlayers[i].pPosUki.X - (Mgr.iTexFish[iTN].Width / 2), (int)Mgr.XPlayers[i].pPosUki.Y + plsY + 130, Mgr.iTexFish[iTN].Width, Mgr.iTexFish[iTN].Height);
-                Mgr.spriteBatch.Draw(Mgr.iTexFish[Mgr.XPlayers[i].CurFish.pKey], rct, Microsoft.Xna.Framework.Color.White * iA);
+                float fAlpha = Mgr.XPlayers[i].CurFishAlpha;
+                string strKey = Mgr.XPlayers[i].CurFish.pKey;
+                Rectangle rct = new Rectangle((int)Mgr.XPlayers[i].pPosUki.X - (Mgr.iTexFish[strKey].Width / 2), (int)Mgr.XPlayers[i].pPosUki.Y + plsY + 130, Mgr.iTexFish[strKey].Width, Mgr.iTexFish[strKey].Height);
+                Mgr.spriteBatch.Draw(Mgr.iTexFish[Mgr.XPlayers[i].CurFish.pKey], rct, Microsoft.Xna.Framework.Color.White * fAlpha);
             }
         }
         private void Draw_Hari(int i, int plsY)
@@ -2319,40 +2303,40 @@ namespace selnero
         }
 
         // 条件を満たしたらエビボーナスを加算する
-        private void iEbiBonusCheck(ref CsGameChoicePlayers iplays)
+        private void iEbiBonusCheck(ref CsGameChoicePlayers cPlay)
         {
             // Each bonus pays once: the first set threshold among weight, score or catch count
             // decides. iUsed is set on the loop variable, so it sticks only if stBaitBonus is a
             // reference type.
-            foreach (stBaitBonus bonus in iplays.BaitBonus)
+            foreach (stBaitBonus bonus in cPlay.BaitBonus)
             {
                 if (bonus.iBait != 0 && !bonus.iUsed)
                 {
                     if (bonus.iWeightMin > 0)
                     {
-                        if (iplays.pWeight >= bonus.iWeightMin)
+                        if (cPlay.pWeight >= bonus.iWeightMin)
                         {
                             bonus.iUsed = true;
-                            iplays.pBaitsAdd += bonus.iBait;
-                            iplays.pBaitsAddAlpha = 1f;
+                            cPlay.pBaitsAdd += bonus.iBait;
+                            cPlay.pBaitsAddAlpha = 1f;
                         }
                     }
                     else if (bonus.iScoreMin > 0)
                     {
-                        if (iplays.pScores >= bonus.iScoreMin)
+                        if (cPlay.pScores >= bonus.iScoreMin)
                         {
                             bonus.iUsed = true;
-                            iplays.pBaitsAdd += bonus.iBait;
-                            iplays.pBaitsAddAlpha = 1f;
+                            cPlay.pBaitsAdd += bonus.iBait;
+                            cPlay.pBaitsAddAlpha = 1f;
                         }
                     }
                     else if (bonus.iKzMin > 0)
                     {
-                        if (iplays.pGetFish.Count >= bonus.iKzMin)
+                        if (cPlay.pGetFish.Count >= bonus.iKzMin)
                         {
                             bonus.iUsed = true;
-                            iplays.pBaitsAdd += bonus.iBait;
-                            iplays.pBaitsAddAlpha = 1f;
+                            cPlay.pBaitsAdd += bonus.iBait;
+                            cPlay.pBaitsAddAlpha = 1f;
                         }
                     }
                 }
@@ -2362,9 +2346,9 @@ namespace selnero
         /// Hands out a copy of the fish from the table, so each catch keeps its own per-catch
         /// fields. Weight is scaled by a random 0.7 to 1.0.
         /// </summary>
-        private void SetPlayerCurFish(ref CsGameChoicePlayers cPlay, string s)
+        private void SetPlayerCurFish(ref CsGameChoicePlayers cPlay, string strKey)
         {
-            cPlay.CurFish = Mgr.dicFish[s].Clone();
+            cPlay.CurFish = Mgr.dicFish[strKey].Clone();
             cPlay.CurFish.iFeet = cPlay.GetFeet();
             cPlay.CurFish.pFade = 1f;
             cPlay.CurFish.pScale = 1f - Mgr.RandomBetween(0f, 0.3f);
@@ -2373,9 +2357,9 @@ namespace selnero
             cPlay.CurFish.pWeight = (int)(cPlay.CurFish.Param["グラム"].f * cPlay.CurFish.pScale);
             cPlay.CurFish.pWeightKeep = cPlay.CurFish.pWeight;
         }
-        private CsFish GetCurFish(string s)
+        private CsFish GetCurFish(string strKey)
         {
-            CsFish fish = Mgr.dicFish[s].Clone();
+            CsFish fish = Mgr.dicFish[strKey].Clone();
             fish.iFeet = 0;
             fish.pFade = 1f;
             fish.pScale = 1f - Mgr.RandomBetween(0f, 0.3f);
@@ -2385,15 +2369,15 @@ namespace selnero
             fish.pWeightKeep = fish.pWeight;
             return fish;
         }
-        private bool GetHitsFish(CsGameChoicePlayers iplayer, int stages, string s, float noko)
+        private bool GetHitsFish(CsGameChoicePlayers cPlay, int iStage, string strKey, float noko)
         {
             bool isHit = true;
-            int maki = iplayer.GetMaki();
+            int maki = cPlay.GetMaki();
             // Bite odds are 1 in bunbo. More chum and later stages lower bunbo, and less time left
             // lowers it too, making bites likelier. Example: table value 4000, chum 5, stage 10,
             // full time gives 2000 - 1500 = 500. It is floored at 2.
             int iMinus = maki * 100 + (30 - Mgr.mStageNow) * 50;
-            int bunbo = (int)((Mgr.dicFish[s].Param["選択確率"].f * 0.5f - iMinus) * noko);
+            int bunbo = (int)((Mgr.dicFish[strKey].Param["選択確率"].f * 0.5f - iMinus) * noko);
             if (maki < 3 && Mgr.mStageNow < 3)
             {
                 bunbo /= 500;
@@ -2412,19 +2396,19 @@ namespace selnero
             {
                 isHit = false;
             }
-            else if (!iplayer.GetThrowPos(Mgr.dicFish[s].Param["位置"].s))
+            else if (!cPlay.GetThrowPos(Mgr.dicFish[strKey].Param["位置"].s))
             {
                 isHit = false;
             }
-            else if (!Mgr.dicFish[s].GetFishDay(Mgr.mStage[stages].StageSky))
+            else if (!Mgr.dicFish[strKey].GetFishDay(Mgr.mStage[iStage].StageSky))
             {
                 isHit = false;
             }
-            else if (!Mgr.dicFish[s].GetFishBait(iplayer.pHaris) && nokoCheck > 0.5f)
+            else if (!Mgr.dicFish[strKey].GetFishBait(cPlay.pHaris) && nokoCheck > 0.5f)
             {
                 isHit = false;
             }
-            else if (!Mgr.dicFish[s].GetFishMaki(iplayer.GetMaki(), iplayer.pHaris) && nokoCheck > 0.4f)
+            else if (!Mgr.dicFish[strKey].GetFishMaki(cPlay.GetMaki(), cPlay.pHaris) && nokoCheck > 0.4f)
             {
                 isHit = false;
             }
@@ -2444,7 +2428,7 @@ namespace selnero
             {
                 return;
             }
-            Vector2 v = new Vector2((float)Mgr.XPlayers[i].pRectScBox.Left, (float)Mgr.XPlayers[i].pRectScBox.Y);
+            Vector2 v = new Vector2(Mgr.XPlayers[i].pRectScBox.Left, Mgr.XPlayers[i].pRectScBox.Y);
             if (Mgr.XPlayers[i].pNowFishing == eStateSub.None)
             {
                 Mgr.spriteBatch.Draw(Mgr.iTex["sao"], v + new Vector2(0f, -430f), new Rectangle(Mgr.XPlayers[i].pSaoPattern * 120, 0, 120, 500), Microsoft.Xna.Framework.Color.White);
@@ -2456,7 +2440,7 @@ namespace selnero
         }
         private void View_PBox_Score(int i)
         {
-            Vector2 v = new Vector2((float)Mgr.XPlayers[i].pRectScBox.Left, (float)Mgr.XPlayers[i].pRectScBox.Y);
+            Vector2 v = new Vector2(Mgr.XPlayers[i].pRectScBox.Left, Mgr.XPlayers[i].pRectScBox.Y);
             float nAlpha = 1f;
             Mgr.XPlayers[i].pBoxColor = Microsoft.Xna.Framework.Color.White;
             if (isOver(i))
@@ -2509,7 +2493,7 @@ namespace selnero
                     if (Mgr.XPlayers[i].pEsaSelect > 0 && Mgr.XPlayers[i].pBaits > 0 && Mgr.iNowMode != iMode.i30StageInitPre)
                     {
                         src = new Rectangle(0, 24 * (Mgr.XPlayers[i].pEsaSelect - 1), 55, 24);
-                        Mgr.spriteBatch.Draw(Mgr.iTex["esaselect"], pos + new Vector2(0f, (float)(24 * (Mgr.XPlayers[i].pEsaSelect - 1))), src, Microsoft.Xna.Framework.Color.White);
+                        Mgr.spriteBatch.Draw(Mgr.iTex["esaselect"], pos + new Vector2(0f, 24 * (Mgr.XPlayers[i].pEsaSelect - 1)), src, Microsoft.Xna.Framework.Color.White);
                     }
                 }
             }
@@ -2521,7 +2505,7 @@ namespace selnero
                     Mgr.spriteBatch.Draw(Mgr.iTex["pow"], pos + new Vector2(0f, 120f - Mgr.XPlayers[i].pPower * 120f), new Rectangle(0, 120 - (int)(Mgr.XPlayers[i].pPower * 120f), 55, (int)(Mgr.XPlayers[i].pPower * 120f)), Microsoft.Xna.Framework.Color.White);
                 }
             }
-            Vector2 naviPos = new Vector2((float)Mgr.XPlayers[i].pRectScBox.Center.X, (float)(Mgr.XPlayers[i].pRectScBox.Bottom - 42));
+            Vector2 naviPos = new Vector2(Mgr.XPlayers[i].pRectScBox.Center.X, Mgr.XPlayers[i].pRectScBox.Bottom - 42);
             if (isOver(i))
             {
                 Mgr.iDrawButtonNavi(Mgr.spriteBatch, naviPos, new string[]
@@ -2556,16 +2540,16 @@ namespace selnero
             }
             // The basket slides up to 166 px along a sine curve as iBukuY moves between 0 and
             // pi/2.
-            int offY = (int)((float)(-Math.Sin((double)Mgr.XPlayers[i].iBukuY)) * 166f);
+            int offY = (int)((float)(-Math.Sin(Mgr.XPlayers[i].iBukuY)) * 166f);
             Rectangle r = new Rectangle(Mgr.XPlayers[i].pRectScBox.X, Mgr.XPlayers[i].pRectScBox.Y + offY, Mgr.XPlayers[i].pRectScBox.Width, Mgr.XPlayers[i].pRectScBox.Height);
-            Vector2 v = new Vector2((float)Mgr.XPlayers[i].pRectScBox.X, (float)Mgr.XPlayers[i].pRectScBox.Y) + new Vector2(0f, (float)offY);
+            Vector2 v = new Vector2(Mgr.XPlayers[i].pRectScBox.X, Mgr.XPlayers[i].pRectScBox.Y) + new Vector2(0f, offY);
             if (Mgr.XPlayers[i].TexBiku != null)
             {
-                Mgr.spriteBatch.Draw((Texture2D)Mgr.XPlayers[i].TexBiku, v, new Rectangle(0, 0, 240, 170), Mgr.XPlayers[i].pBoxColor);
+                Mgr.spriteBatch.Draw(Mgr.XPlayers[i].TexBiku, v, new Rectangle(0, 0, 240, 170), Mgr.XPlayers[i].pBoxColor);
             }
             if (Mgr.XPlayers[i].iOpenBiku && Mgr.XPlayers[i].pGetFish.Count == 0)
             {
-                Mgr.iDrawButtonNavi(Mgr.spriteBatch, new Vector2((float)r.Center.X, (float)(r.Center.Y - 64)), new string[]
+                Mgr.iDrawButtonNavi(Mgr.spriteBatch, new Vector2(r.Center.X, r.Center.Y - 64), new string[]
                 {
                 "_ビクの表示"
                 }, new float[]
@@ -2604,7 +2588,7 @@ namespace selnero
                     Mgr.DrawScBoxText(s, new Rectangle(Mgr.XPlayers[i].pRectDcBox.Left + 8, iY + 100, Mgr.XPlayers[i].pRectDcBox.Width - 16, 48), ColorLevel[lvWeight] * Mgr.XPlayers[i].UpBoxAlpha * 0.5f, ScreenManager.iAlignStyle.Right);
                     if (Mgr.XPlayers[i].pGyotaCnt == 1)
                     {
-                        Mgr.spriteBatch.Draw(Mgr.iTex["new"], new Vector2((float)(Mgr.XPlayers[i].pRectDcBox.Left + 45), (float)(Mgr.XPlayers[i].pRectDcBox.Top + 4)), null, Microsoft.Xna.Framework.Color.White * Mgr.XPlayers[i].UpBoxAlpha * 0.9f, 0f, new Vector2(0f, 0f), 0.3f, SpriteEffects.None, 0f);
+                        Mgr.spriteBatch.Draw(Mgr.iTex["new"], new Vector2(Mgr.XPlayers[i].pRectDcBox.Left + 45, Mgr.XPlayers[i].pRectDcBox.Top + 4), null, Microsoft.Xna.Framework.Color.White * Mgr.XPlayers[i].UpBoxAlpha * 0.9f, 0f, new Vector2(0f, 0f), 0.3f, SpriteEffects.None, 0f);
                     }
                     if (Mgr.iNowMode == iMode.i72NextPush && Mgr.XPlayers[i].pStateMain == eStateMain.i610_Wait)
                     {
@@ -2685,21 +2669,20 @@ namespace selnero
             {
                 return;
             }
-            double iGm = Mgr.XPlayers[i].CurFish.Param["グラム"].f;
             Mgr.XPlayers[i].pSaoPattern = 0;
             // Rod bend while reeling: frames 1, 2, 1 at 60%, 70% and 80% of the way.
             if (Mgr.XPlayers[i].pThrowCnt > 0.5f && Mgr.XPlayers[i].pThrowCnt <= 0.8f)
             {
-                int tw = (int)(Mgr.XPlayers[i].pThrowCnt * 10);
-                if (tw == 6)
+                int iStep = (int)(Mgr.XPlayers[i].pThrowCnt * 10);
+                if (iStep == 6)
                 {
                     Mgr.XPlayers[i].pSaoPattern = 1;
                 }
-                if (tw == 7)
+                if (iStep == 7)
                 {
                     Mgr.XPlayers[i].pSaoPattern = 2;
                 }
-                if (tw == 8)
+                if (iStep == 8)
                 {
                     Mgr.XPlayers[i].pSaoPattern = 1;
                 }
@@ -2742,12 +2725,11 @@ namespace selnero
         private void Draw_StageBoard(SpriteBatch sb)
         {
             int iY = 36;
-            int iW = 800;
+            int iBarX = 800;
 
             Vector2 v;
             {
-                Rectangle d = Mgr.iAreaSafe;
-                v = new Vector2(d.Left, (float)Mgr.iAreaSafe.Top);
+                v = new Vector2(Mgr.iAreaSafe.Left, Mgr.iAreaSafe.Top);
                 sb.Draw(Mgr.iTex["fstage"], v, new Rectangle(0, 0, 135, 48), Microsoft.Xna.Framework.Color.White);
                 if (Mgr.mStageNow > 0)
                 {
@@ -2762,7 +2744,7 @@ namespace selnero
                 sb.Draw(Mgr.iTex["ftimer"], v+new Vector2(150+195+16,0), new Rectangle(0, 0, 793, 48), Microsoft.Xna.Framework.Color.White);
             }
 
-            iW = (int)v.X + 150 + 195 + 16 + 64 + 2;
+            iBarX = (int)v.X + 150 + 195 + 16 + 64 + 2;
             iY = (int)v.Y +4;
             // The timer bar fills as time passes, up to 720 px wide, tinted with the colour of the
             // phase.
@@ -2771,7 +2753,7 @@ namespace selnero
             {
                 if (itimerX > 0)
                 {
-                    sb.Draw(Mgr.iTex["powerline"], new Rectangle(iW, iY, 720 - itimerX, 39), new Rectangle(0, 0, 720 - itimerX, 39), Mgr.ModeColor);
+                    sb.Draw(Mgr.iTex["powerline"], new Rectangle(iBarX, iY, 720 - itimerX, 39), new Rectangle(0, 0, 720 - itimerX, 39), Mgr.ModeColor);
                 }
             }
 
