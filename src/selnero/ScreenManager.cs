@@ -1429,21 +1429,21 @@ namespace selnero
       // Each sky kind selects a 128 px-high row of the fsky strip. Dawn and morning share row 0,
       // and night and late night share row 3.
       enSky iNowSky = mStage[mStageNow].StageSky;
-      int num =0;
+      int iSkyRow =0;
       switch (iNowSky)
       {
-        case enSky.i01asayake: num = 0; break;
-        case enSky.i02asa: num = 0; break;
-        case enSky.i03hiru: num = 1; break;
-        case enSky.i04yuu: num = 2; break;
-        case enSky.i05yoru: num = 3; break;
-        case enSky.i06yonaka: num = 3; break;
-        default: num = 0; break;
+        case enSky.i01asayake: iSkyRow = 0; break;
+        case enSky.i02asa: iSkyRow = 0; break;
+        case enSky.i03hiru: iSkyRow = 1; break;
+        case enSky.i04yuu: iSkyRow = 2; break;
+        case enSky.i05yoru: iSkyRow = 3; break;
+        case enSky.i06yonaka: iSkyRow = 3; break;
+        default: iSkyRow = 0; break;
       }
 
 
       sb.Draw(iTex["fsky"],new Rectangle(0,0,iAreaFull.Width,150),
-                      new Rectangle(0,num*128,512,128),Color.White);
+                      new Rectangle(0,iSkyRow*128,512,128),Color.White);
 
       foreach (MyCloud item in iCloudPos)
       {
@@ -1456,7 +1456,7 @@ namespace selnero
       // The same sky row is stretched over the sea area and flipped vertically to form the
       // reflection.
       sb.Draw(iTex["fsky"],new Rectangle(0,150,iAreaFull.Width,600),
-                      new Rectangle(0,num*128,512,128),Color.White,
+                      new Rectangle(0,iSkyRow*128,512,128),Color.White,
                     0,Vector2.Zero,SpriteEffects.FlipVertically,0); 
       
       sb.Draw(iTex["enoshima"],new Rectangle(0,150,268,36),
@@ -1477,21 +1477,16 @@ namespace selnero
       sb.Draw(texBack,new Rectangle(0,150,1280,600),Color.White * 0.8f);
     }
 
-    public Rectangle iGetCloudParts(int num, int xMax, int w, int h)
+    public Rectangle iGetCloudParts(int iCellNo, int xMax, int w, int h)
     {
-      Rectangle iRslt = new Rectangle();
-
       int iCelW = xMax;
       int iNowX = 0;
       int iNowY = 0;
-      // A generic grid lookup. For example, num 5 with xMax 4 and 10x20 cells gives (10, 20, 10,
-      // 20).
-      iNowX = num % iCelW;
-      iNowY = num / iCelW;
-      iRslt = new Rectangle(iNowX * w, iNowY * h, w, h);
-
-
-      return iRslt;
+      // A generic grid lookup. For example, iCellNo 5 with xMax 4 and 10x20 cells gives
+      // (10, 20, 10, 20).
+      iNowX = iCellNo % iCelW;
+      iNowY = iCellNo / iCelW;
+      return new Rectangle(iNowX * w, iNowY * h, w, h);
     }
     protected override void UnloadContent()
     {
@@ -1560,7 +1555,7 @@ namespace selnero
 
         // Save the current render targets and restore them afterwards, so the fish-basket preview
         // does not leave the back buffer unbound.
-        RenderTargetBinding[] tb = GraphicsDevice.GetRenderTargets();
+        RenderTargetBinding[] savedTargets = GraphicsDevice.GetRenderTargets();
         GraphicsDevice.SetRenderTarget(XPlayers[i].TexBiku);
         GraphicsDevice.Clear(Color.Aquamarine);
 
@@ -1577,7 +1572,7 @@ namespace selnero
         }
         spriteBatch.End();
 
-        GraphicsDevice.SetRenderTargets(tb);
+        GraphicsDevice.SetRenderTargets(savedTargets);
       }
 
       // The storage state machine is advanced once per frame, after the screens have updated.
@@ -1680,15 +1675,14 @@ namespace selnero
         iPlayer = player;
         cColor = c;
       }
-      public bool iDraw(Dictionary<string, Texture2D> wkTex, SpriteBatch sb, double ttm)
+      public bool iDraw(Dictionary<string, Texture2D> dicTex, SpriteBatch sb, double ttm)
       {
-        double GetTtm = ttm;
         // Progress of the animation from 0 to 1. Because iGtStart is the start time plus iSpeed,
         // per is 0 when the action is created and reaches 1 after iSpeed milliseconds. For
         // example, with gt 1000 and iSpeed 2000, iGtStart is 3000, so at ttm 2000 per is 1 - (3000
         // - 2000) / 2000 = 0.5. It is clamped so that a late or early frame never overshoots the
         // end points.
-        float per = 1 - (float)((iGtStart - GetTtm) / iSpeed);
+        float per = 1 - (float)((iGtStart - ttm) / iSpeed);
         if (per < 0) per = 0;
         if (per > 1) per = 1;
 
@@ -1699,11 +1693,11 @@ namespace selnero
             for (int i = 0; i < 1; i++)
             {
               iPos = Vector2.Lerp(iPosSt, iPosEd, per);
-              sb.Draw(wkTex["kamo"], iPos, new Rectangle(iNowFrame * (53 * 2) / 2, 0, 53, 32),  cColor, 0, new Vector2(1, 1), 1f, SpriteEffects.None, 0);
+              sb.Draw(dicTex["kamo"], iPos, new Rectangle(iNowFrame * (53 * 2) / 2, 0, 53, 32),  cColor, 0, new Vector2(1, 1), 1f, SpriteEffects.None, 0);
 
-              if (GetTtm > iNxtTime)
+              if (ttm > iNxtTime)
               {
-                iNxtTime = GetTtm + 400;
+                iNxtTime = ttm + 400;
                 iNowFrame += 1;
                 if (iNowFrame >= 2)
                   iNowFrame = 0;
@@ -1714,15 +1708,15 @@ namespace selnero
             for (int i = 0; i < 1; i++)
             {
               iPos = Vector2.Lerp(iPosSt, iPosEd, per);
-              sb.Draw(wkTex["crab"],iPos + new Vector2(1, 1),
+              sb.Draw(dicTex["crab"],iPos + new Vector2(1, 1),
                               new Rectangle(iNowFrame * 32, 0, 32, 17),Color.Black * 0.3f);
 
-              sb.Draw(wkTex["crab"], iPos,
+              sb.Draw(dicTex["crab"], iPos,
                               new Rectangle(iNowFrame * 32, 0, 32, 17), cColor);
 
-              if (GetTtm > iNxtTime)
+              if (ttm > iNxtTime)
               {
-                iNxtTime = GetTtm + 150;
+                iNxtTime = ttm + 150;
                 iNowFrame += 1;
                 if (iNowFrame >= 2)
                   iNowFrame = 0;
@@ -1748,19 +1742,19 @@ namespace selnero
             for (int i = 0; i < 1; i++)
             {
               iPos = Vector2.Lerp(iPosSt, iPosEd, per);
-              sb.Draw(wkTex["crab"], iPos,
+              sb.Draw(dicTex["crab"], iPos,
                               new Rectangle(iNowFrame * 32, 0, 32, 17), cColor);
 
-              if (GetTtm > iNxtTime)
+              if (ttm > iNxtTime)
               {
-                iNxtTime = GetTtm + 150;
+                iNxtTime = ttm + 150;
                 iNowFrame += 1;
                 if (iNowFrame >= 2)
                 {
                   iNowFrame = 0;
                   // After the last frame the crab holds for 300 ms instead of 150, which gives a
                   // pause between leg cycles.
-                  iNxtTime = GetTtm + 300;
+                  iNxtTime = ttm + 300;
                 }
               }
             }
@@ -1769,12 +1763,12 @@ namespace selnero
             for (int i = 0; i < 1; i++)
             {
               iPos = Vector2.Lerp(iPosSt, iPosEd, per);
-              sb.Draw(wkTex["yado"], iPos,
+              sb.Draw(dicTex["yado"], iPos,
                               new Rectangle(iNowFrame * 32, 0, 32, 17), cColor);
 
-              if (GetTtm > iNxtTime)
+              if (ttm > iNxtTime)
               {
-                iNxtTime = GetTtm + 150;
+                iNxtTime = ttm + 150;
                 iNowFrame += 1;
                 if (iNowFrame >= 2)
                   iNowFrame = 0;
@@ -1785,12 +1779,12 @@ namespace selnero
             for (int i = 0; i < 1; i++)
             {
               iPos = Vector2.Lerp(iPosSt, iPosEd, per);
-              sb.Draw(wkTex["yado"], iPos,
+              sb.Draw(dicTex["yado"], iPos,
                               new Rectangle(iNowFrame * 32, 0, 32, 17), cColor, 0, Vector2.Zero, 1f, SpriteEffects.FlipHorizontally, 0f);
 
-              if (GetTtm > iNxtTime)
+              if (ttm > iNxtTime)
               {
-                iNxtTime = GetTtm + 150;
+                iNxtTime = ttm + 150;
                 iNowFrame += 1;
                 if (iNowFrame >= 2)
                   iNowFrame = 0;
@@ -1799,15 +1793,15 @@ namespace selnero
             break;
           case vAction.eActType.i07CrabK:
             iPos = Vector2.Lerp(iPosSt, iPosEd, per);
-            sb.Draw(wkTex["crabmono"], iPos + new Vector2(1, 1),
+            sb.Draw(dicTex["crabmono"], iPos + new Vector2(1, 1),
                           new Rectangle(iNowFrame * 32, 0, 32, 17), Color.Black * 0.3f);
             
-            sb.Draw(wkTex["crabmono"], iPos,
+            sb.Draw(dicTex["crabmono"], iPos,
                             new Rectangle(iNowFrame * 32, 0, 32, 17), cColor);
 
-            if (GetTtm > iNxtTime)
+            if (ttm > iNxtTime)
             {
-              iNxtTime = GetTtm + 150;
+              iNxtTime = ttm + 150;
               iNowFrame += 1;
               if (iNowFrame >= 2)
                 iNowFrame = 0;
@@ -1817,9 +1811,9 @@ namespace selnero
             // This action never moves, so per stays 0. It reports completion only after iNowFrame
             // reaches 5, which at 100 ms per frame is about half a second.
             per = 0;
-            if (GetTtm > iNxtTime)
+            if (ttm > iNxtTime)
             {
-              iNxtTime = GetTtm + 100;
+              iNxtTime = ttm + 100;
               iNowFrame += 1;
               if (iNowFrame >= 5)
               {
@@ -1833,7 +1827,7 @@ namespace selnero
 
         // True only when the animation has finished. Draw_Actions then removes the action from
         // lstAct. For i03Iwashi this depends on the frame count, not on time.
-        return (per == 1) ? true : false;
+        return per == 1;
       }
 
 
@@ -1955,7 +1949,6 @@ namespace selnero
       Vector2 pos = iPos;
       float sca = 0.8f;
       // Items are stacked vertically, so alignment uses only the widest line.
-      float totalW = iText.Length * 48;
       float maxW = 0;
 
       for (int i = 0; i < iText.Length; i++)
@@ -1965,7 +1958,6 @@ namespace selnero
         {
           string txt = CsLanguage.getLanguage(words[1]);
           float w = iFont["MSG"].MeasureString(txt).X * sca;
-          totalW += w;
           if (w > maxW)
             maxW = w;
         }
@@ -2027,20 +2019,20 @@ namespace selnero
     {
       iDrawFont3041(iPos, iText, al, fRate, 1, Color.White, 1);
     }
-    public void iDrawFont3041(Vector2 iPos, string iText, iAlignStyle al, float fRate, int fIntW)
+    public void iDrawFont3041(Vector2 iPos, string iText, iAlignStyle al, float fRate, int iIntW)
     {
-      iDrawFont3041(iPos, iText, al, fRate, fIntW, Color.White, 1);
+      iDrawFont3041(iPos, iText, al, fRate, iIntW, Color.White, 1);
     }
-    public void iDrawFont3041(Vector2 iPos, string iText, iAlignStyle al, float fRate, int fIntW, Color c, float iAlpha)
+    public void iDrawFont3041(Vector2 iPos, string iText, iAlignStyle al, float fRate, int iIntW, Color c, float iAlpha)
     {
       if (iText == null) return;
 
-      string iText1 = null;//文字列で変えられるように
+      string strChr = null;//文字列で変えられるように
       //最初のrect
-      Rectangle iCopy1 = new Rectangle(0, 0, 30, 41);
+      Rectangle rctSrc = new Rectangle(0, 0, 30, 41);
       // Glyphs are 30x41 cells in a 31-column sheet, and each character's cell is its index in
       // mj3041. For example, index 33 is column 2, row 1, which is the source (60, 41).
-      var iwidth = 30 * fRate + fIntW;
+      var iwidth = 30 * fRate + iIntW;
 
       if (al == iAlignStyle.Right)
       {
@@ -2049,25 +2041,25 @@ namespace selnero
       if (al == iAlignStyle.Center)
       {
         // Centering shifts the text left by half its width and up by half a cell.
-        iPos = iPos + new Vector2(-((int)iwidth + fIntW) * iText.Length / 2f, -30 * fRate / 2);
+        iPos = iPos + new Vector2(-((int)iwidth + iIntW) * iText.Length / 2f, -30 * fRate / 2);
       }
 
-      Rectangle iDest1 = new Rectangle((int)iPos.X, (int)iPos.Y, (int)(30 * fRate), (int)(41 * fRate));
+      Rectangle rctDst = new Rectangle((int)iPos.X, (int)iPos.Y, (int)(30 * fRate), (int)(41 * fRate));
       //最初の座標
 
       for (int i = 0; i < iText.Length; i++)
       {
-        iText1 = iText.Substring(i, 1);
+        strChr = iText.Substring(i, 1);
 
-        int iNum = mj3041.IndexOf(iText1);//文字列からNumに
+        int iNum = mj3041.IndexOf(strChr);//文字列からNumに
 
         int iCol = iNum % 31;//列と行を求める
         int iRow = iNum / 31;
-        iCopy1.X = iCol * 30;//左上に、左上見つけて
-        iCopy1.Y = iRow * 41;
-        spriteBatch.Draw(iTex["font3041"], iDest1, iCopy1, c * iAlpha);//画像
-        // The step is iwidth plus fIntW, so the spacing is added twice per character.
-        iDest1.X += (int)iwidth + (int)fIntW;//次の描き準備
+        rctSrc.X = iCol * 30;//左上に、左上見つけて
+        rctSrc.Y = iRow * 41;
+        spriteBatch.Draw(iTex["font3041"], rctDst, rctSrc, c * iAlpha);//画像
+        // The step is iwidth plus iIntW, so the spacing is added twice per character.
+        rctDst.X += (int)iwidth + iIntW;//次の描き準備
       }
     }
     public void iLanguageInit()
@@ -2077,20 +2069,17 @@ namespace selnero
     //----------------------
     #endregion
 
-    public Rectangle iGetTexParts(int num)
+    public Rectangle iGetTexParts(int iCellNo)
     {
-      Rectangle iRslt = new Rectangle();
       int iCelW = 15;
       int iNowX = 0;
       int iNowY = 0;
 
-      iNowX = num % iCelW;
-      iNowY = num / iCelW;
+      iNowX = iCellNo % iCelW;
+      iNowY = iCellNo / iCelW;
       // A sheet of 15 columns, each a 32 px tile on a 33 px pitch with a 1 px border. For example,
-      // num 17 is column 2, row 1, which is (67, 34, 32, 32).
-      iRslt = new Rectangle(1 + iNowX * 33, 1 + iNowY * 33, 32, 32);
-
-      return iRslt;
+      // iCellNo 17 is column 2, row 1, which is (67, 34, 32, 32).
+      return new Rectangle(1 + iNowX * 33, 1 + iNowY * 33, 32, 32);
     }
     public RenderTarget2D iSetTextureColor(RenderTarget2D tex, int x, int y, Texture2D texSrc, Rectangle rctSrc, Color iColor)
     {
@@ -2126,12 +2115,12 @@ namespace selnero
         }
       }
 
-      RenderTarget2D tex1 = new RenderTarget2D(tex.GraphicsDevice, texWidth, texHeight);
-      tex1.SetData<Color>(texPixels);
+      RenderTarget2D texNew = new RenderTarget2D(tex.GraphicsDevice, texWidth, texHeight);
+      texNew.SetData<Color>(texPixels);
 
       // The passed target is disposed. Callers must use the returned target in its place.
       tex.Dispose();
-      return tex1;
+      return texNew;
     }
     public RenderTarget2D iSetTexTex(RenderTarget2D tex, int x, int y, Texture2D texSrc, Rectangle rctSrc)
     {
@@ -2157,11 +2146,11 @@ namespace selnero
         }
       }
 
-      RenderTarget2D tex1 = new RenderTarget2D(tex.GraphicsDevice, texWidth, texHeight);
-      tex1.SetData<Color>(texPixels);
+      RenderTarget2D texNew = new RenderTarget2D(tex.GraphicsDevice, texWidth, texHeight);
+      texNew.SetData<Color>(texPixels);
 
       tex.Dispose();
-      return tex1;
+      return texNew;
     }
 
     #region//音楽・効果音
@@ -2259,7 +2248,7 @@ namespace selnero
     }
 
 
-    public void iVibrationSet(int players, float frame, float lft, float rgt)
+    public void iVibrationSet(int iPlayer, float frame, float lft, float rgt)
     {
       // The saved Vibration value scales both motors, and 0 turns vibration off.
       if (gDataVol.Vibration == 0)
@@ -2268,13 +2257,13 @@ namespace selnero
       if (input == null)
         return;
 
-      float c = gDataVol.Vibration;
+      float vibScale = gDataVol.Vibration;
       // -1 means the last player who gave input.
-      if (players == -1)
-        players = (int)input.lastPlayer;
+      if (iPlayer == -1)
+        iPlayer = (int)input.lastPlayer;
 
-      PlayerIndex pi = (PlayerIndex)players;
-      input.AddVibration(pi, (int)frame, lft * c, rgt * c);
+      PlayerIndex pi = (PlayerIndex)iPlayer;
+      input.AddVibration(pi, (int)frame, lft * vibScale, rgt * vibScale);
     }
     #region メニューを取り消し
     internal void iResetMenu(string strScreen)
@@ -2302,21 +2291,21 @@ namespace selnero
     }
     internal void GameClosing(PlayerIndex e)
     {
-      ExitMenuScreen gc = new ExitMenuScreen("ゲームを終了しますか?");
-      gc.Selected += new EventHandler<PlayerIndexEventArgs>(MnuExit_Selected);
-      AddScreen(gc, e);
+      ExitMenuScreen exitMenu = new ExitMenuScreen("ゲームを終了しますか?");
+      exitMenu.Selected += new EventHandler<PlayerIndexEventArgs>(MnuExit_Selected);
+      AddScreen(exitMenu, e);
     }
     internal void MenuBacking(PlayerIndex e)
     {
-      ExitMenuScreen gc = new ExitMenuScreen("メニューに戻りますか?");
-      gc.Selected += new EventHandler<PlayerIndexEventArgs>(MnuExitBack_Selected);
-      AddScreen(gc, e);
+      ExitMenuScreen exitMenu = new ExitMenuScreen("メニューに戻りますか?");
+      exitMenu.Selected += new EventHandler<PlayerIndexEventArgs>(MnuExitBack_Selected);
+      AddScreen(exitMenu, e);
     }
     internal void MenuPausing(PlayerIndex e)
     {
-      ExitMenuScreen gc = new ExitMenuScreen("一時中断");
-      gc.Selected += new EventHandler<PlayerIndexEventArgs>(MnuExitBack_Selected);
-      AddScreen(gc, e);
+      ExitMenuScreen exitMenu = new ExitMenuScreen("一時中断");
+      exitMenu.Selected += new EventHandler<PlayerIndexEventArgs>(MnuExitBack_Selected);
+      AddScreen(exitMenu, e);
     }
     private void MnuExitBack_Selected(object sender, PlayerIndexEventArgs e)
     {
@@ -2344,7 +2333,6 @@ namespace selnero
     public void iSetCsFishRefresh()
     {
       //図鑑用。
-      bool blnSetDefaults = false;
       // An empty log array is grown to 180 entries. Fish whose pId falls outside the array keep
       // their old fLog because of the catch below.
       if (gData.Gyotaku.Length == 0)
@@ -2364,7 +2352,6 @@ namespace selnero
         }
         catch
         {
-          blnSetDefaults = true;
         }
       }
     }
@@ -2428,27 +2415,26 @@ namespace selnero
       if (gDataVol.iLanguage == 0)
         iLangX = 250;
 
-      Rectangle iRslt = new Rectangle(iCol * 500 + iLangX, iRow * 110, 250, 110);
-      return iRslt;
+      return new Rectangle(iCol * 500 + iLangX, iRow * 110, 250, 110);
     }
-    public void iDrawMsg(int i, string jpnMsg, float alpha)
+    public void iDrawMsg(int iPlayer, string jpnMsg, float alpha)
     {
-      iDrawMsg(i, jpnMsg, alpha, 0);
+      iDrawMsg(iPlayer, jpnMsg, alpha, 0);
     }
-    public void iDrawMsg(int i, string jpnMsg, float alpha, float oy)
+    public void iDrawMsg(int iPlayer, string jpnMsg, float alpha, float oy)
     {
       Rectangle rctSrc = iMsgGet(jpnMsg);
       // The message is centred above the player's score box, 250 px wide, resting on its top edge.
-      int x = XPlayers[i].pRectScBox.Center.X - 125;
-      int y = XPlayers[i].pRectScBox.Y - 110 + (int)oy;
+      int x = XPlayers[iPlayer].pRectScBox.Center.X - 125;
+      int y = XPlayers[iPlayer].pRectScBox.Y - 110 + (int)oy;
       Rectangle rctDst = new Rectangle(x, y, 250, 110);
       spriteBatch.Draw(iTex["completed"], rctDst, rctSrc, Color.White * alpha);
     }
-    public void iDrawMsg(int i, string jpnMsg, float alpha, float ox, float oy, float r, float sca)
+    public void iDrawMsg(int iPlayer, string jpnMsg, float alpha, float ox, float oy, float r, float sca)
     {
       Rectangle rctSrc = iMsgGet(jpnMsg);
-      int x = XPlayers[i].pRectScBox.Center.X - 125 + (int)ox;
-      int y = XPlayers[i].pRectScBox.Y - 110 + (int)oy;
+      int x = XPlayers[iPlayer].pRectScBox.Center.X - 125 + (int)ox;
+      int y = XPlayers[iPlayer].pRectScBox.Y - 110 + (int)oy;
       spriteBatch.Draw(iTex["completed"], new Vector2(x, y), rctSrc, Color.White * alpha, r, new Vector2(0, 0), sca, SpriteEffects.None, 0);
     }
     #endregion
@@ -2597,14 +2583,14 @@ namespace selnero
 
 
       Rectangle rct = new Rectangle((int)(f.pPos.X), (int)(f.pPos.Y), (int)fw, (int)fh);
-      float Reri = f.Param["泳R"].f * 1.0f;
-      if (Reri != 0)
+      float fSwimR = f.Param["泳R"].f * 1.0f;
+      if (fSwimR != 0)
       {
         spriteBatch.Draw(iTexFish[f.pKey],
                                     rct,
                                     iTexFish[f.pKey].Bounds,
                                     Color.White,
-                                    Reri + 1.57f,
+                                    fSwimR + 1.57f,
                                     new Vector2(rct.Width / 2, rct.Height / 2),
                                     f.pAdd.X < 0 ? SpriteEffects.None : SpriteEffects.FlipHorizontally, 0);
       }
@@ -2614,7 +2600,7 @@ namespace selnero
                                     rct,
                                     iTexFish[f.pKey].Bounds,
                                     Color.White,
-                                    (f.pAdd.X < 0 ? -1.57f : -1.57f) + Reri,
+                                    (f.pAdd.X < 0 ? -1.57f : -1.57f) + fSwimR,
                                     new Vector2(rct.Width / 2, rct.Height / 2),
                                     f.pAdd.X < 0 ? SpriteEffects.None : SpriteEffects.FlipVertically, 0);
       }
@@ -2635,7 +2621,7 @@ namespace selnero
         return;
       }
 
-      RenderTargetBinding[] tb1 = GraphicsDevice.GetRenderTargets();
+      RenderTargetBinding[] savedTargets = GraphicsDevice.GetRenderTargets();
 
       GraphicsDevice.SetRenderTarget(texBack);
       // Cleared every time it is redrawn so no earlier frame shows through.
@@ -2655,16 +2641,15 @@ namespace selnero
 
 
 
-      GraphicsDevice.SetRenderTargets(tb1);
+      GraphicsDevice.SetRenderTargets(savedTargets);
     }
-    public void HamonAutoMaki(int i, float pow)
+    public void HamonAutoMaki(int iPlayer, float pow)
     {
       // Ten ripples go down the player's column, 45 px apart from y = 130, each 0.2 larger in
       // scale than the one above it.
       for (int j = 0; j <= 9; j++)
       {
-        float iChi = (float)(j);
-        iHamonAddMaki(pow + iChi * 0.2f, 0.05f, new Vector2(XPlayers[i].pRectDcBox.Center.X, 130 + 45 * j));
+        iHamonAddMaki(pow + j * 0.2f, 0.05f, new Vector2(XPlayers[iPlayer].pRectDcBox.Center.X, 130 + 45 * j));
       }
     }
     public void iHamonAddMaki(float iVolume, float iSpeed, Vector2 _iPos)
@@ -2734,7 +2719,6 @@ namespace selnero
     #region//雲を動かす
     public void UpdateWind()
     {
-      float iHei = iAreaFull.Height / 4;
       for (int i = 0; i < iCloudPos.Length; i++)
       {
 
