@@ -38,7 +38,6 @@ namespace selnero
             SpriteBatch spriteBatch = Mgr.spriteBatch;
             spriteBatch.Begin();
 
-            float transitionOffset = (float)Math.Pow((double)TransitionPosition, 2.0);
             Mgr.DrawSkySea(spriteBatch);
 
             spriteBatch.End();

@@ -54,10 +54,10 @@ namespace selnero
 
     public override void HandleInput(InputState input)
     {
-      PlayerIndex p;
+      PlayerIndex playerIndex;
       // Cancel closes the screen without raising Selected; base input handling still runs this
       // frame.
-      if (input.IsMenuCancel(null, out p))
+      if (input.IsMenuCancel(null, out playerIndex))
       {
         Mgr.iPlay("pib");
         ExitScreen();

@@ -82,16 +82,14 @@ namespace selnero
             SpriteBatch spriteBatch = Mgr.spriteBatch;
             spriteBatch.Begin();
 
-            float transitionOffset = (float)Math.Pow((double)TransitionPosition, 2.0);
-
             // background
-            spriteBatch.Draw(Mgr.iTex["ocean00"], Mgr.iAreaFull, new Rectangle?(new Rectangle(0, 0, 1024, 1024)), Color.White);
+            spriteBatch.Draw(Mgr.iTex["ocean00"], Mgr.iAreaFull, new Rectangle(0, 0, 1024, 1024), Color.White);
 
             // Drawn between the plain background and the scenery layer, so the scenery covers the
             // bubbles.
             DrawBubble(spriteBatch);
 
-            spriteBatch.Draw(Mgr.iTex["ocean" + ptn.ToString("00")], Mgr.iAreaFull, new Rectangle?(new Rectangle(0, 0, 1024, 1024)), Color.White);
+            spriteBatch.Draw(Mgr.iTex["ocean" + ptn.ToString("00")], Mgr.iAreaFull, new Rectangle(0, 0, 1024, 1024), Color.White);
 
             // marine
             IOrderedEnumerable<CsFish> iDrawTbl = from t in Mgr.dicFish.Values

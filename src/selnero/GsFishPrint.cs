@@ -52,7 +52,6 @@ namespace selnero
         public override void Draw(GameTime gameTime)
         {
             SpriteBatch spriteBatch = Mgr.spriteBatch; spriteBatch.Begin();
-            double faze = Math.Pow((double)TransitionPosition, 2);
             Mgr.DrawSkySea(spriteBatch);
 
             // Fish are drawn in ascending order of their kept score, so grid positions follow that
@@ -84,17 +83,17 @@ namespace selnero
             int y = 0;
             int w = 50;
             int h = 50;
-            foreach (CsFish v in iDrawTbl)
+            foreach (CsFish fish in iDrawTbl)
             {
                 // Entries with an empty key, or with no texture, take no grid cell.
-                if (v.pKey == "") continue;
-                if (Mgr.iTexFish.ContainsKey(v.pKey))
+                if (fish.pKey == "") continue;
+                if (Mgr.iTexFish.ContainsKey(fish.pKey))
                 {
-                    v.rctGyo = new Vector2(x, y);
+                    fish.rctGyo = new Vector2(x, y);
                     // GyoMove marks the fish under the cursor. It is recalculated every frame
                     // before the panel loop below reads it.
-                    v.GyoMove = (v.rctGyo == this.iPos);
-                    iDrawFish(spriteBatch, ref x, ref y, w, h, v);
+                    fish.GyoMove = (fish.rctGyo == this.iPos);
+                    iDrawFish(spriteBatch, ref x, ref y, w, h, fish);
                 }
             }
 
@@ -102,20 +101,20 @@ namespace selnero
             {
                 // The same sequence is walked a second time, so the ordering query runs again. It
                 // relies on GyoMove set in the first pass.
-                foreach (CsFish v in iDrawTbl)
+                foreach (CsFish fish in iDrawTbl)
                 {
-                    if (v.pKey == "") continue;
-                    if (Mgr.iTexFish.ContainsKey(v.pKey))
+                    if (fish.pKey == "") continue;
+                    if (Mgr.iTexFish.ContainsKey(fish.pKey))
                     {
-                        if (v.GyoMove)
+                        if (fish.GyoMove)
                         {
                             int ww = 500;
                             int hh = 500;
-                            int wW = (int)Mgr.iCenter - ww / 2;
-                            int wH = (int)Mgr.iMiddle - hh / 2;
-                            int imgWidth = Mgr.iTexFish[v.pKey].Width;
-                            int imgHeight = Mgr.iTexFish[v.pKey].Height;
-                            Rectangle wR = new Rectangle(wW, wH, ww, hh);
+                            int wX = (int)Mgr.iCenter - ww / 2;
+                            int wY = Mgr.iMiddle - hh / 2;
+                            int imgWidth = Mgr.iTexFish[fish.pKey].Width;
+                            int imgHeight = Mgr.iTexFish[fish.pKey].Height;
+                            Rectangle wR = new Rectangle(wX, wY, ww, hh);
                             Rectangle img = Mgr.ResizeRct(new Rectangle(0, 0, imgWidth, imgHeight), wR);
                             // The 500x500 box is widened by 166 pixels on each side and heightened
                             // by 16, making room for the text column on the left. The picture is
@@ -127,41 +126,41 @@ namespace selnero
                             img.Offset(150, 0);
                             // A fish with a recorded weight shows its picture and details.
                             // Otherwise only a dark silhouette is drawn.
-                            if (v.fLog != null && v.fLog.iWei > 0)
+                            if (fish.fLog != null && fish.fLog.iWei > 0)
                             {
                                 int yy = rct.Top;
                                 int yyW = 36;
                                 int px = rct.X + 16;
-                                spriteBatch.Draw(Mgr.iTexFish[v.pKey], img, null, Color.White);
+                                spriteBatch.Draw(Mgr.iTexFish[fish.pKey], img, null, Color.White);
                                 yy += yyW;
                                 Mgr.DrawScBoxText("NAME", new Rectangle(px, yy, rct.Width, 48), Color.White * 0.6f, ScreenManager.iAlignStyle.Left, 0.6f);
                                 yy += yyW;
-                                Mgr.DrawScBoxText(v.pNam[CsLanguage.iLanguage], new Rectangle(px, yy, rct.Width, 48), Color.White, ScreenManager.iAlignStyle.Left);
+                                Mgr.DrawScBoxText(fish.pNam[CsLanguage.iLanguage], new Rectangle(px, yy, rct.Width, 48), Color.White, ScreenManager.iAlignStyle.Left);
                                 yy += yyW;
                                 Mgr.DrawScBoxText("SCORE", new Rectangle(px, yy, rct.Width, 48), Color.White * 0.6f, ScreenManager.iAlignStyle.Left, 0.6f);
                                 yy += yyW;
-                                Mgr.DrawScBoxText(Mgr.dicFish[v.fLog.Key].pScoreKeep.ToString("00") + "pts", new Rectangle(px, yy, rct.Width, 48), Color.White, ScreenManager.iAlignStyle.Left);
+                                Mgr.DrawScBoxText(Mgr.dicFish[fish.fLog.Key].pScoreKeep.ToString("00") + "pts", new Rectangle(px, yy, rct.Width, 48), Color.White, ScreenManager.iAlignStyle.Left);
                                 yy += yyW;
                                 Mgr.DrawScBoxText("ANGLER", new Rectangle(px, yy, rct.Width, 48), Color.White * 0.6f, ScreenManager.iAlignStyle.Left, 0.6f);
                                 yy += yyW;
-                                Mgr.DrawScBoxText(v.fLog.iNm, new Rectangle(px, yy, rct.Width, 48), Color.White, ScreenManager.iAlignStyle.Left);
+                                Mgr.DrawScBoxText(fish.fLog.iNm, new Rectangle(px, yy, rct.Width, 48), Color.White, ScreenManager.iAlignStyle.Left);
                                 yy += yyW;
                                 Mgr.DrawScBoxText("DATE", new Rectangle(px, yy, rct.Width, 48), Color.White * 0.6f, ScreenManager.iAlignStyle.Left, 0.6f);
                                 yy += yyW;
-                                Mgr.DrawScBoxText(v.fLog.iDt, new Rectangle(px, yy, rct.Width, 48), Color.White, ScreenManager.iAlignStyle.Left);
+                                Mgr.DrawScBoxText(fish.fLog.iDt, new Rectangle(px, yy, rct.Width, 48), Color.White, ScreenManager.iAlignStyle.Left);
                                 yy += yyW;
                                 Mgr.DrawScBoxText("WEIGHT", new Rectangle(px, yy, rct.Width, 48), Color.White * 0.6f, ScreenManager.iAlignStyle.Left, 0.6f);
                                 yy += yyW;
-                                Mgr.DrawScBoxText(v.fLog.iWei.ToString("0") + "g", new Rectangle(px, yy, rct.Width, 48), Color.White, ScreenManager.iAlignStyle.Left);
+                                Mgr.DrawScBoxText(fish.fLog.iWei.ToString("0") + "g", new Rectangle(px, yy, rct.Width, 48), Color.White, ScreenManager.iAlignStyle.Left);
                                 yy += yyW;
                                 Mgr.DrawScBoxText("CAUGHT", new Rectangle(px, yy, rct.Width, 48), Color.White*0.6f, ScreenManager.iAlignStyle.Left,0.6f);
                                 yy += yyW;
-                                Mgr.DrawScBoxText(v.fLog.iCnt.ToString("0") + "qty", new Rectangle(px, yy, rct.Width, 48), Color.White, ScreenManager.iAlignStyle.Left);
+                                Mgr.DrawScBoxText(fish.fLog.iCnt.ToString("0") + "qty", new Rectangle(px, yy, rct.Width, 48), Color.White, ScreenManager.iAlignStyle.Left);
 
                             }
                             else
                             {
-                                spriteBatch.Draw(Mgr.iTexFish[v.pKey], img, null, Color.Black * 0.6f);
+                                spriteBatch.Draw(Mgr.iTexFish[fish.pKey], img, null, Color.Black * 0.6f);
                             }
                             // Only one fish can match the cursor, so the loop stops after drawing
                             // its panel.
@@ -178,46 +177,44 @@ namespace selnero
         /// Draws one grid cell and advances the position: y moves down and wraps to the next column
         /// after 10 rows.
         /// </summary>
-        void iDrawFish(SpriteBatch spriteBatch, ref int x, ref int y, int w, int h, CsFish v)
+        void iDrawFish(SpriteBatch spriteBatch, ref int x, ref int y, int w, int h, CsFish fish)
         {
-            int imgWidth = Mgr.iTexFish[v.pKey].Width;
-            int imgHeight = Mgr.iTexFish[v.pKey].Height;
-            int ww = w;
-            int hh = h;
+            int imgWidth = Mgr.iTexFish[fish.pKey].Width;
+            int imgHeight = Mgr.iTexFish[fish.pKey].Height;
             int offsetX = 50;
             int offsetY = 70;
             // Cells are 115 pixels apart horizontally (50 wide plus 65 for the text) and 54
             // vertically. For example, cell (1,2) starts at (165, 178).
-            Rectangle wR = new Rectangle(offsetX + x * (w + 65), offsetY + y * (h + 4), ww, hh);
+            Rectangle wR = new Rectangle(offsetX + x * (w + 65), offsetY + y * (h + 4), w, h);
             Rectangle img = Mgr.ResizeRct(new Rectangle(0, 0, imgWidth, imgHeight), wR);
             Rectangle rct = wR; rct.Inflate(32, 0);rct.Offset(32,0);
-            if (v.GyoMove) 
+            if (fish.GyoMove) 
             {
                 spriteBatch.Draw(Mgr.iTex["blank"], rct, Color.Black * 0.6f);
                 // Remembers the key of the selected fish.
-                iKey = v.pKey;
+                iKey = fish.pKey;
             }
 
            
             // A fish with no log still takes up a cell but draws no image.
-            if (v.fLog != null)
+            if (fish.fLog != null)
             {
-                if (v.fLog.iWei > 0)
+                if (fish.fLog.iWei > 0)
                 {
                     int yy = 18;
                     int ayy = yy-3;
-                    Mgr.DrawScBoxText(v.pNam[CsLanguage.iLanguage], new Rectangle(wR.Right - 16, wR.Top, 81, yy), Color.White, ScreenManager.iAlignStyle.Right);
-                    Mgr.DrawScBoxText(v.fLog.iWei.ToString("0") + "g" + "/" + Mgr.dicFish[v.fLog.Key].pScoreKeep.ToString("00") + "p", new Rectangle(wR.Right, wR.Top + ayy, 65, yy), Color.White, ScreenManager.iAlignStyle.Right);
-                    Mgr.DrawScBoxText(v.fLog.iCnt.ToString("0") + "qty", new Rectangle(wR.Right, wR.Top + ayy * 2, 65, yy), Color.White, ScreenManager.iAlignStyle.Right);
+                    Mgr.DrawScBoxText(fish.pNam[CsLanguage.iLanguage], new Rectangle(wR.Right - 16, wR.Top, 81, yy), Color.White, ScreenManager.iAlignStyle.Right);
+                    Mgr.DrawScBoxText(fish.fLog.iWei.ToString("0") + "g" + "/" + Mgr.dicFish[fish.fLog.Key].pScoreKeep.ToString("00") + "p", new Rectangle(wR.Right, wR.Top + ayy, 65, yy), Color.White, ScreenManager.iAlignStyle.Right);
+                    Mgr.DrawScBoxText(fish.fLog.iCnt.ToString("0") + "qty", new Rectangle(wR.Right, wR.Top + ayy * 2, 65, yy), Color.White, ScreenManager.iAlignStyle.Right);
                     
                     DateTime dt;
                     // The "new" mark appears only for a fish caught exactly once with a parsable
                     // date, within the last 25 hours.
-                    if (v.fLog.iDt != "" && v.fLog.iCnt==1)
+                    if (fish.fLog.iDt != "" && fish.fLog.iCnt==1)
                     {
                         try
                         {
-                            if (DateTime.TryParse(v.fLog.iDt, out dt))
+                            if (DateTime.TryParse(fish.fLog.iDt, out dt))
                             {
                                 if ((DateTime.Now - dt).TotalHours < 25)
                                 {
@@ -229,11 +226,11 @@ namespace selnero
                         
                     }
                     
-                    spriteBatch.Draw(Mgr.iTexFish[v.pKey], img, null, Color.White);
+                    spriteBatch.Draw(Mgr.iTexFish[fish.pKey], img, null, Color.White);
                 }
                 else
                 {
-                    spriteBatch.Draw(Mgr.iTexFish[v.pKey], img, Color.Black * 0.5f);
+                    spriteBatch.Draw(Mgr.iTexFish[fish.pKey], img, Color.Black * 0.5f);
                 }
             }
             // Advance happens even when nothing was drawn, so every fish passed in occupies
@@ -261,8 +258,8 @@ namespace selnero
             {
                 Mgr.iPlay("pi");
             }
-            PlayerIndex ppi;
-            if (input.IsMenuSelect(null, out ppi))
+            PlayerIndex playerIndex;
+            if (input.IsMenuSelect(null, out playerIndex))
             {
                 DownSelect = !DownSelect;
                 Mgr.iPlay("pia");
@@ -272,7 +269,7 @@ namespace selnero
             // A button is the one that closes it.
             if (!DownSelect)
             {
-                if (input.IsMenuCancel(null, out ppi))
+                if (input.IsMenuCancel(null, out playerIndex))
                 {
                     Mgr.iPlay("pib");
                     ExitScreen();

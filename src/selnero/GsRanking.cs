@@ -200,7 +200,6 @@ namespace selnero
         {
             SpriteBatch spriteBatch = Mgr.spriteBatch;
             spriteBatch.Begin();
-            float transitionOffset = (float)Math.Pow((double)TransitionPosition, 2.0);
             // bg
             if (iOvers)
             {
@@ -234,16 +233,16 @@ namespace selnero
             if ((int)(gameTime.TotalGameTime.TotalMilliseconds / 500 % 2) == 0)
             {
                 Mgr.spriteBatch.Draw(Mgr.iTex["title"],
-                     new Rectangle((int)Mgr.iCenter - ((int)((float)width * 0.7f) / 2), 40,
-                         (int)((float)width * 0.7f), (int)((float)height * 0.7f)),
+                     new Rectangle((int)Mgr.iCenter - ((int)(width * 0.7f) / 2), 40,
+                         (int)(width * 0.7f), (int)(height * 0.7f)),
                          new Rectangle(0, 0, width, height),
                          Color.White);
             }
             else
             {
                 Mgr.spriteBatch.Draw(Mgr.iTex["title"],
-                     new Rectangle((int)Mgr.iCenter - ((int)((float)width * 0.7f) / 2), 40,
-                         (int)((float)width * 0.7f), (int)((float)height * 0.7f)),
+                     new Rectangle((int)Mgr.iCenter - ((int)(width * 0.7f) / 2), 40,
+                         (int)(width * 0.7f), (int)(height * 0.7f)),
                          new Rectangle(0, 0, width, height),
                          Color.White);
             }
@@ -418,31 +417,31 @@ namespace selnero
         }
 
         /// <summary>
-        /// ss holds six columns. A score of "-1" draws only the rank column. bCenter centres the
-        /// header labels.
+        /// strColumns holds six columns. A score of "-1" draws only the rank column. bCenter centres
+        /// the header labels.
         /// </summary>
-        private void DrawRankLine(int x, int y, string[] ss, Color clr, bool bCenter)
+        private void DrawRankLine(int x, int y, string[] strColumns, Color clr, bool bCenter)
         {
             ScreenManager.iAlignStyle style = ScreenManager.iAlignStyle.Right;
             if (bCenter)
                 style = ScreenManager.iAlignStyle.Center;
 
-            Mgr.DrawScBoxText(ss[0], new Rectangle(x + 1 + 8, y, 37, 36), Color.White, style, 2f);
-            if (ss[2] != "-1")
+            Mgr.DrawScBoxText(strColumns[0], new Rectangle(x + 1 + 8, y, 37, 36), Color.White, style, 2f);
+            if (strColumns[2] != "-1")
             {
                 style = ScreenManager.iAlignStyle.Left;
                 if (bCenter)
                     style = ScreenManager.iAlignStyle.Center;
 
-                Mgr.DrawScBoxText(ss[1], new Rectangle(x + 58, y, 126, 36), clr, style, 1.5f);
+                Mgr.DrawScBoxText(strColumns[1], new Rectangle(x + 58, y, 126, 36), clr, style, 1.5f);
 
                 style = ScreenManager.iAlignStyle.Right;
                 if (bCenter)
                     style = ScreenManager.iAlignStyle.Center;
-                Mgr.DrawScBoxText(ss[2], new Rectangle(x + 188 + 16, y, 94, 36), Color.White, style, 1.5f);
-                Mgr.DrawScBoxText(ss[3], new Rectangle(x + 318 + 16, y, 94, 36), Color.White, style, 1.5f);
-                Mgr.DrawScBoxText(ss[4], new Rectangle(x + 448, y, 53, 36), Color.White, ScreenManager.iAlignStyle.Center, 1.5f);
-                Mgr.DrawScBoxText(ss[5], new Rectangle(x + 506, y, 126, 36), Color.White, ScreenManager.iAlignStyle.Center, 1.5f);
+                Mgr.DrawScBoxText(strColumns[2], new Rectangle(x + 188 + 16, y, 94, 36), Color.White, style, 1.5f);
+                Mgr.DrawScBoxText(strColumns[3], new Rectangle(x + 318 + 16, y, 94, 36), Color.White, style, 1.5f);
+                Mgr.DrawScBoxText(strColumns[4], new Rectangle(x + 448, y, 53, 36), Color.White, ScreenManager.iAlignStyle.Center, 1.5f);
+                Mgr.DrawScBoxText(strColumns[5], new Rectangle(x + 506, y, 126, 36), Color.White, ScreenManager.iAlignStyle.Center, 1.5f);
             }
         }
 

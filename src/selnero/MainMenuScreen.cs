@@ -32,11 +32,9 @@ namespace selnero
             String mnuData = "はじめる,水族館,魚の記録,ランキング,オプション,遊び方";
             // Entries are added in the order of this string. Each text must match a case label in
             // mnu_Selected exactly, or selecting it only plays the sound.
-            string[] mnuDatax = mnuData.Split(',');
-            foreach (string wkData  in mnuDatax)
+            foreach (string strText  in mnuData.Split(','))
             {
-                MenuButton menuEntry = null;
-                menuEntry = new MenuButton(wkData);
+                MenuButton menuEntry = new MenuButton(strText);
                 menuEntry.Selected += mnu_Selected;
                 MenuEntries.Add(menuEntry);
             }
@@ -297,10 +295,9 @@ namespace selnero
             menuTitle = "ゲームオーバー";
             // These texts must match the case labels in mnu_Selected exactly.
             String[] aMenu = new String[]{"もう一度遊ぶ","メニューに戻る","ゲームを終了する"} ;
-            foreach (string wkData in aMenu )
+            foreach (string strText in aMenu )
             {
-                MenuButton menuEntry = null;
-                menuEntry = new MenuButton(wkData);
+                MenuButton menuEntry = new MenuButton(strText);
                 menuEntry.Selected += mnu_Selected;
                 MenuEntries.Add(menuEntry);
             }

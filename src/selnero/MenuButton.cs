@@ -70,20 +70,20 @@ namespace selnero
 			}
 			return iResult;
 		}
-		public bool SetIndex(int Num){
+		public bool SetIndex(int index){
 			bool bResult = true;
 			// Out-of-range values are clamped to the nearest end and Text is still updated; the
 			// false result only signals the clamp. For example, -3 selects MenuList[0] and returns
 			// false. An empty MenuList makes the upper clamp -1, and indexing it throws.
-			if(Num < 0){
-				Num = 0;
+			if(index < 0){
+				index = 0;
 				bResult = false;
 			}
-			if(Num > (MenuList.Length - 1)){
-				Num = MenuList.Length -1;
+			if(index > (MenuList.Length - 1)){
+				index = MenuList.Length -1;
 				bResult = false;
 			}
-			Text = MenuList[Num];
+			Text = MenuList[index];
 			return bResult;
 		}
 		
@@ -171,7 +171,7 @@ namespace selnero
 
 			// 左右メニュー矢印
 			for(int i = 0; i < 2; i++){
-				float a = isSelected ? 1f : 0.2f;
+				float alpha = isSelected ? 1f : 0.2f;
 				// 左右の矢印を代入する。
 				if(MenuList.Length > 1)
 					if(ArrowLR[i] < 0.5f) ArrowLR[i] = 0.5f;
@@ -184,13 +184,13 @@ namespace selnero
 					ArrowRctLR[i] = new Rectangle(iX, RctBlock.Y + (RctBlock.Height / 2 - 17), 32, 32);
 					// はじでタップ入力不可視
 					if(i == 0 && this.Text == MenuList[0]){
-						a = 0;
+						alpha = 0;
 					}
 					if(i == 1 && this.Text == MenuList[MenuList.Length - 1]){
-						a = 0;
+						alpha = 0;
 					}
 					mgr.spriteBatch.Draw(screen.Mgr.iTex["yajirusi"], ArrowRctLR[i],
-					                        new Rectangle(1 + 33 * i, 1, 32, 32), Color.BurlyWood * ArrowLR[i] * a);
+					                        new Rectangle(1 + 33 * i, 1, 32, 32), Color.BurlyWood * ArrowLR[i] * alpha);
 				}
 			}
 

@@ -63,19 +63,19 @@ namespace selnero {
                 //---マウスが乗っている時に左クリックしたかを調べる---
                 if(yoso && input.OnPressMouseLeftButton()) {
                     //---ARのボタンを選んでいなければ決定とみなす---
-                    int iYes = this.selectedEntry;
+                    int iEntry = this.selectedEntry;
 					// A click on the left or right arrow steps the option instead of selecting the
 					// entry. The return skips the key handling for this update.
-					if(this.menuEntries[iYes].ArrowRctLR[0].Intersects(new Rectangle((int)input.MousePosition.X, (int)input.MousePosition.Y, 1, 1))) {
-                        int j = this.menuEntries[iYes].GetIndex(this.menuEntries[this.selectedEntry].Text);
-                        this.menuEntries[iYes].SetIndex(j - 1);
-                        OnMovedEntry(iYes, PlayerIndex.One);
+					if(this.menuEntries[iEntry].ArrowRctLR[0].Intersects(new Rectangle((int)input.MousePosition.X, (int)input.MousePosition.Y, 1, 1))) {
+                        int j = this.menuEntries[iEntry].GetIndex(this.menuEntries[this.selectedEntry].Text);
+                        this.menuEntries[iEntry].SetIndex(j - 1);
+                        OnMovedEntry(iEntry, PlayerIndex.One);
 						return;
 					}
-					if(this.menuEntries[iYes].ArrowRctLR[1].Intersects(new Rectangle((int)input.MousePosition.X, (int)input.MousePosition.Y, 1, 1))) {
-                        int j = this.menuEntries[iYes].GetIndex(this.menuEntries[this.selectedEntry].Text);
-                        this.menuEntries[iYes].SetIndex(j + 1);
-                        OnMovedEntry(iYes, PlayerIndex.One);
+					if(this.menuEntries[iEntry].ArrowRctLR[1].Intersects(new Rectangle((int)input.MousePosition.X, (int)input.MousePosition.Y, 1, 1))) {
+                        int j = this.menuEntries[iEntry].GetIndex(this.menuEntries[this.selectedEntry].Text);
+                        this.menuEntries[iEntry].SetIndex(j + 1);
+                        OnMovedEntry(iEntry, PlayerIndex.One);
                         return;
 					}
                     OnSelectEntry(this.selectedEntry, PlayerIndex.One);
@@ -251,9 +251,9 @@ namespace selnero {
             textSize = font.MeasureString(title);//---文字列のサイズ---
             // Using half the text size as the origin centres the title on pt.
             textSize = textSize / 2;
-            Color tempColor =new Color(77, 64, 40) * transitionOffset;
+            Color titleColor =new Color(77, 64, 40) * transitionOffset;
             //---アニメーション（角度とか透過率とか）をかけて描画---
-	        spriteBatch.DrawString(font, title, pt, tempColor, 0.0f, textSize, 1.0f, SpriteEffects.None, 0.0f);
+	        spriteBatch.DrawString(font, title, pt, titleColor, 0.0f, textSize, 1.0f, SpriteEffects.None, 0.0f);
 
 			spriteBatch.End();
         }

@@ -2,7 +2,6 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Graphics;
 
 namespace selnero
 {
@@ -135,12 +134,9 @@ namespace selnero
             // Darkens what is behind so the help text reads over the game.
             Mgr.FadeBackBufferToBlack(0.9f);
 
-            double alpha = Math.Pow(TransitionPosition, 2);
             SpriteBatch iSpr = Mgr.spriteBatch;
             iSpr.Begin();
-            Vector2 vp0;
             #region Header
-            vp0 = new Vector2(0, 0);
 
             float sz = 2;
             #endregion
@@ -169,11 +165,11 @@ namespace selnero
             Vector2 vpTmp = new Vector2(Mgr.iCenter - iHelp[iNowPage].vecMax.X/2, 100);
             foreach (var item in iHelp[iNowPage].strHelp)
             {
-                var xs = CsLanguage.getLanguage(item);
+                var strLine = CsLanguage.getLanguage(item);
                 iSpr.DrawString(Mgr.iFont["MSG"],  CsLanguage.getLanguage(item), vpTmp, Color.White, 0, new Vector2(0, 0), sz, SpriteEffects.None, 0);
                 // A translated line holding a line break takes extra height so the next line does
                 // not overlap it.
-                if (xs.Contains("\n\r"))
+                if (strLine.Contains("\n\r"))
                 {
                     vpTmp = vpTmp + new Vector2(0, 38);
                 }

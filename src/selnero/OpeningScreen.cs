@@ -67,7 +67,6 @@ namespace selnero
             
             Mgr.spriteBatch.Draw(Mgr.iTex["title"], new Rectangle((int)Mgr.iCenter - w/2, 120, w, h), new Rectangle(0, 0, w, h), Color.White);
             
-            double faze = Math.Pow((double)TransitionPosition, 2);
  
             // Occasionally spawns a crab on the concrete strip between y 650 and 700, entering
             // from the left or the right edge with even odds.

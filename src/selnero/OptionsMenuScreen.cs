@@ -58,24 +58,24 @@ namespace selnero {
                         break;
                 }
                 if(vs != null) {
-                    string n3 = "";
+                    string strNow = "";
                     for(int j = 0;j < vs.Length;j++) {
                         // Each choice is prefixed with its item name, as in "音楽_普通". The handlers
                         // split on '_' to get back the item and the value.
                         vs[j] = ti[i] + "_"+ vs[j];
-                        if(vs[j] == ti[i] + "_" + msg) n3 = vs[j];
+                        if(vs[j] == ti[i] + "_" + msg) strNow = vs[j];
                     }
                     // If the saved setting matches no choice, the first choice is shown.
-                    if(n3 == "") n3 = vs[0];
-                    MenuButton em = new MenuButton(n3,vs);
-                    em.Selected += OptionsMenuScreen_Selected;
-                    em.Moved += new EventHandler<PlayerIndexEventArgs>(mnu_Moved);
-                    this.MenuEntries.Add(em);
+                    if(strNow == "") strNow = vs[0];
+                    MenuButton entry = new MenuButton(strNow,vs);
+                    entry.Selected += OptionsMenuScreen_Selected;
+                    entry.Moved += new EventHandler<PlayerIndexEventArgs>(mnu_Moved);
+                    this.MenuEntries.Add(entry);
                 } else {
-                    MenuButton em2 = new MenuButton(msg);
-                    em2.Selected += OptionsMenuScreen_Selected;
-                    em2.Moved += new EventHandler<PlayerIndexEventArgs>(mnu_Moved);
-                    this.MenuEntries.Add(em2);
+                    MenuButton entry = new MenuButton(msg);
+                    entry.Selected += OptionsMenuScreen_Selected;
+                    entry.Moved += new EventHandler<PlayerIndexEventArgs>(mnu_Moved);
+                    this.MenuEntries.Add(entry);
                 }
             }
         }

@@ -17,7 +17,7 @@ namespace selnero
         /// <summary>
         /// Constructor.
         /// </summary>
-        public ScrLogo(float iInTime, float iWait, float iOutTime, string wkScr)
+        public ScrLogo(float iInTime, float iWait, float iOutTime, string strScr)
         {
             //イン,中　アウトの時間をセットします
             TransitionOnTime = TimeSpan.FromSeconds(iInTime);
@@ -26,7 +26,7 @@ namespace selnero
             // ExitScreen. For example, ScrLogo(0.5f, .2f, .2f, "open") gives (0.2 + 0.5) * 1000 =
             // 700 ms.
             iTimerMax = (iWait + iInTime) * 1000f;
-            iScr = wkScr;
+            iScr = strScr;
         }
 
         /// <summary>
@@ -58,7 +58,7 @@ namespace selnero
         {
 
             // Adds only the whole-millisecond part of each frame's elapsed time.
-            iTimer += (float)gameTime.ElapsedGameTime.Milliseconds;
+            iTimer += gameTime.ElapsedGameTime.Milliseconds;
 
             if (iTimer > iTimerMax)
             {
@@ -76,13 +76,13 @@ namespace selnero
         public override void Draw(GameTime gameTime)
         {
             // 描く前に
-            SpriteBatch sB = Mgr.spriteBatch;
+            SpriteBatch spriteBatch = Mgr.spriteBatch;
             Viewport viewPort = Mgr.GraphicsDevice.Viewport;
             Rectangle fullViewRect = new Rectangle(0, 0, viewPort.Width, viewPort.Height);
 
             // 背景を真っ黒にする
-            sB.Begin();
-            sB.Draw(Mgr.blankTexture,
+            spriteBatch.Begin();
+            spriteBatch.Draw(Mgr.blankTexture,
                 new Rectangle(0, 0, viewPort.Width, viewPort.Height),
                 Color.Black);
 
@@ -96,8 +96,8 @@ namespace selnero
                     512,
                     512);
 
-            sB.Draw(Mgr.iTex["luckymark"], pos, Color.White * transitionOffset);
-            sB.End();
+            spriteBatch.Draw(Mgr.iTex["luckymark"], pos, Color.White * transitionOffset);
+            spriteBatch.End();
         }
 
     }
