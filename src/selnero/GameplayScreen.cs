@@ -19,7 +19,7 @@ namespace selnero
         private Vector2 playerPosition = new Vector2(100f, 100f);
         private Random random = new Random();
         private int[] iScoreStar;
-        private float[] ff = new float[]
+        private float[] fSaoOffsetY = new float[]
         {
             0f,
             24f,
@@ -1301,7 +1301,7 @@ namespace selnero
                     // the rod-bend offset for its pattern.
                     if (Mgr.XPlayers[b].pNowFishing != eStateSub.Ready)
                     {
-                        nOy = (int)(ff[Mgr.XPlayers[b].pSaoPattern]);
+                        nOy = (int)(fSaoOffsetY[Mgr.XPlayers[b].pSaoPattern]);
                     }
 
                     // 糸の描画

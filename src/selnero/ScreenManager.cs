@@ -126,8 +126,8 @@ namespace selnero
     
     public Rectangle ResizeRct(Rectangle Src, Rectangle Dst)
     {
-      float iwSrc = Src.Width;
-      float ihSrc = Src.Height;
+      float iWSrc = Src.Width;
+      float iHSrc = Src.Height;
 
       float iWDst = Dst.Width;
       float iHDst = Dst.Height;
@@ -137,24 +137,22 @@ namespace selnero
       float sc;
       // Whichever ratio is smaller decides the scale, so the result never exceeds Dst on either
       // side.
-      if (iWDst / iwSrc > iHDst / ihSrc)
+      if (iWDst / iWSrc > iHDst / iHSrc)
       {
-        sc = iHDst / ihSrc;
-        w = iwSrc * sc;
-        h = ihSrc * sc;
+        sc = iHDst / iHSrc;
+        w = iWSrc * sc;
+        h = iHSrc * sc;
       }
       else
       {
-        sc = iWDst / iwSrc;
-        w = iwSrc * sc;
-        h = ihSrc * sc;
+        sc = iWDst / iWSrc;
+        w = iWSrc * sc;
+        h = iHSrc * sc;
       }
       // Scales Src to fit inside Dst while keeping its aspect ratio, then centres it. For example,
       // Src 100x50 into Dst 200x200 gives ratios 2 (width) and 4 (height). Width is the limit, so
       // the scale is 2, the result is 200x100, and it sits 50 px below Dst.Top.
-      Rectangle rctRslt = new Rectangle((int)(Dst.Left + iWDst / 2 - w / 2), (int)(Dst.Top + iHDst / 2 - h / 2), (int)w, (int)h);
-
-      return rctRslt;
+      return new Rectangle((int)(Dst.Left + iWDst / 2 - w / 2), (int)(Dst.Top + iHDst / 2 - h / 2), (int)w, (int)h);
     }
     GameTime FinalGameTime = null;
     public double isPauseTimes = 0;
@@ -219,25 +217,25 @@ namespace selnero
         {
           if (m_StorageDv.IsConnected)
           {
-            IAsyncResult IAsyncRslt = m_StorageDv.BeginOpenContainer(iSaveFilePath, null, null);
+            IAsyncResult openRslt = m_StorageDv.BeginOpenContainer(iSaveFilePath, null, null);
             // Blocks until the container opens, so everything below runs in sequence.
-            IAsyncRslt.AsyncWaitHandle.WaitOne();
+            openRslt.AsyncWaitHandle.WaitOne();
 
-            using StorageContainer container = m_StorageDv.EndOpenContainer(IAsyncRslt);
-            IAsyncRslt.AsyncWaitHandle.Close();
+            using StorageContainer container = m_StorageDv.EndOpenContainer(openRslt);
+            openRslt.AsyncWaitHandle.Close();
             
             Boolean blnWrite = false;
 
 
             #region //プレイデータ
-            GameSaveData wkData = null;
+            GameSaveData readData = null;
             if(container.FileExists(iSaveFileName))
             {
               XmlSerializer serializer = new XmlSerializer(typeof(GameSaveData));
               Stream stream = container.OpenFile(iSaveFileName, FileMode.Open);
               try
               {
-                wkData = (GameSaveData)serializer.Deserialize(stream);
+                readData = (GameSaveData)serializer.Deserialize(stream);
                 blnWrite = true;
               }
               catch
@@ -251,9 +249,9 @@ namespace selnero
 
             // A missing or unreadable game file is replaced with defaults, and those defaults are
             // written back at once.
-            if (blnWrite && wkData != null)
+            if (blnWrite && readData != null)
             {
-              gData = wkData;
+              gData = readData;
             }
             else
             {
@@ -261,13 +259,11 @@ namespace selnero
               using Stream stream = container.CreateFile(iSaveFileName);
               XmlSerializer serializer = new XmlSerializer(typeof(GameSaveData));
               serializer.Serialize(stream, gData);
-              stream.Close();
-              stream.Dispose();
             }
             #endregion
 
             #region //設定データ
-            GameSaveDataVolume wkDataVol = null;
+            GameSaveDataVolume readDataVol = null;
 
             if (container.FileExists(iSaveFileNameVol))
             {
@@ -275,7 +271,7 @@ namespace selnero
               Stream stream = container.OpenFile(iSaveFileNameVol, FileMode.Open);
               try
               {
-                wkDataVol = (GameSaveDataVolume)serializer.Deserialize(stream);
+                readDataVol = (GameSaveDataVolume)serializer.Deserialize(stream);
                 blnWrite = true;
               }
               catch
@@ -288,9 +284,9 @@ namespace selnero
             }
 
             // The same applies to the settings file.
-            if (blnWrite && wkDataVol != null)
+            if (blnWrite && readDataVol != null)
             {
-              gDataVol = wkDataVol;
+              gDataVol = readDataVol;
             }
             else
             {
@@ -298,14 +294,10 @@ namespace selnero
               using Stream stream = container.CreateFile(iSaveFileNameVol);
               XmlSerializer serializer = new XmlSerializer(typeof(GameSaveDataVolume));
               serializer.Serialize(stream, gDataVol);
-              stream.Close();
-              stream.Dispose();
             }
 
             #endregion
 
-            container.Dispose();
-          
             iRequest = eRequest.iLoadComplete;
           }
           else
@@ -338,11 +330,11 @@ namespace selnero
         {
           if (m_StorageDv.IsConnected)
           {
-            IAsyncResult IAsyncRslt = m_StorageDv.BeginOpenContainer(iSaveFilePath, null, null);
-            IAsyncRslt.AsyncWaitHandle.WaitOne();
+            IAsyncResult openRslt = m_StorageDv.BeginOpenContainer(iSaveFilePath, null, null);
+            openRslt.AsyncWaitHandle.WaitOne();
 
-            using StorageContainer container = m_StorageDv.EndOpenContainer(IAsyncRslt);
-            IAsyncRslt.AsyncWaitHandle.Close();
+            using StorageContainer container = m_StorageDv.EndOpenContainer(openRslt);
+            openRslt.AsyncWaitHandle.Close();
             String strFile;
             // Only the settings file is written when SaveVolOnly is set. The flag is cleared
             // afterwards so the next save writes both files.
@@ -352,8 +344,6 @@ namespace selnero
               strFile = iSaveFileName;
               using Stream stream = container.CreateFile(strFile);
               serializer.Serialize(stream, gData);
-              stream.Close();
-              stream.Dispose();
             }
 
 
@@ -361,11 +351,7 @@ namespace selnero
             strFile = iSaveFileNameVol;
             using Stream streamVol = container.CreateFile(strFile);
             serializerVol.Serialize(streamVol, gDataVol);
-            streamVol.Close();
-            streamVol.Dispose();
             SaveVolOnly = false;
-
-            container.Dispose();
           }
         }
       }
@@ -389,11 +375,11 @@ namespace selnero
         {
           if (m_StorageDv.IsConnected)
           {
-            IAsyncResult IAsyncRslt = m_StorageDv.BeginOpenContainer(iSaveFilePath, null, null);
-            IAsyncRslt.AsyncWaitHandle.WaitOne();
+            IAsyncResult openRslt = m_StorageDv.BeginOpenContainer(iSaveFilePath, null, null);
+            openRslt.AsyncWaitHandle.WaitOne();
 
-            using StorageContainer container = m_StorageDv.EndOpenContainer(IAsyncRslt);
-            IAsyncRslt.AsyncWaitHandle.Close();
+            using StorageContainer container = m_StorageDv.EndOpenContainer(openRslt);
+            openRslt.AsyncWaitHandle.Close();
 
             XmlSerializer serializer = new XmlSerializer(typeof(GameSaveData));
             
@@ -402,8 +388,6 @@ namespace selnero
             gData = new GameSaveData();
             using Stream stream = container.CreateFile(iSaveFileName);
             serializer.Serialize(stream, gData);
-            stream.Close();
-            stream.Dispose();
 
 
             XmlSerializer serializerVol = new XmlSerializer(typeof(GameSaveDataVolume));
@@ -411,10 +395,6 @@ namespace selnero
             gDataVol = new GameSaveDataVolume();
             using Stream streamVol = container.CreateFile(iSaveFileNameVol);
             serializerVol.Serialize(streamVol, gDataVol);
-            streamVol.Close();
-            streamVol.Dispose();
-
-            container.Dispose();        
           }
         }
         else
@@ -695,8 +675,7 @@ namespace selnero
         return false;
       }
 
-      int num = iRnd.Next(0,KakuritsuBun);
-      return (num == 0) ? true : false;
+      return iRnd.Next(0,KakuritsuBun) == 0;
     }
 
     //---------------------------------------
@@ -717,7 +696,7 @@ namespace selnero
       // Per is a percentage from 0 to 100. For example, 25 gives roughly a one-in-four chance, and
       // anything at or below 0 is always false.
       float pers = (float)iRnd.NextDouble() * 100;
-      return (pers <= Per) ? true : false;
+      return pers <= Per;
     }
     
     #endregion
@@ -805,7 +784,7 @@ namespace selnero
     public ScreenManager(GameStateManagementGame game) : base(game)
     {
       Keys[] KeysAct = new Keys[] { Keys.Z, Keys.X, Keys.C, Keys.V };
-      Keys[] KeysA = new Keys[] { Keys.A, Keys.S, Keys.D, Keys.F };
+      Keys[] KeysX = new Keys[] { Keys.A, Keys.S, Keys.D, Keys.F };
       Keys[] KeysB = new Keys[] { Keys.Q, Keys.W, Keys.E, Keys.R };
       Keys[] KeysUP = new Keys[] { Keys.Up };
       Keys[] KeysDWN = new Keys[] { Keys.Down };
@@ -827,7 +806,7 @@ namespace selnero
           pStateSub = eStateSub.None,
           pKeyA = KeysAct[i],
           pKeyB = KeysB[i],
-          pKeyX = KeysA[i],
+          pKeyX = KeysX[i],
           pKeyUP = KeysUP[0],
           pKeyDWN = KeysDWN[0],
           pAction = false,
@@ -1144,11 +1123,11 @@ namespace selnero
       };//フォントの名前
       for (int i = 0; i < iFonts.Length; i++)
       {
-        SpriteFont iFont = content.Load<SpriteFont>("Fonts/" + iFonts[i]);//パス
-        string[] iTexT = iFonts[i].Split('_');//'_'で分割
+        SpriteFont font = content.Load<SpriteFont>("Fonts/" + iFonts[i]);//パス
+        string[] iNameParts = iFonts[i].Split('_');//'_'で分割
         // The key is the last '_' segment, so "Font_MSG" is stored under "MSG". Dictionary.Add
         // throws on a duplicate key.
-        this.iFont.Add(iTexT[iTexT.Length - 1], iFont);//分割後の最後の単語をキーに
+        this.iFont.Add(iNameParts[iNameParts.Length - 1], font);//分割後の最後の単語をキーに
       }
       #endregion
 
@@ -1161,17 +1140,17 @@ namespace selnero
       {
         string strResource = "Fish/fish_" + i.ToString("000");
 
-        Texture2D mC = null;
+        Texture2D texFish = null;
 
         try
         {
-          mC = content.Load<Texture2D>(strResource);
+          texFish = content.Load<Texture2D>(strResource);
         }
         catch { }
 
-        if (mC != null)
+        if (texFish != null)
         {
-          iTexFish.Add(i.ToString("000"), mC);
+          iTexFish.Add(i.ToString("000"), texFish);
         }
 
       }
@@ -1251,13 +1230,13 @@ namespace selnero
       {
         string iResource = "Textures/" + iTextures[i];
 
-        Texture2D iTex = content.Load<Texture2D>(iResource);
+        Texture2D tex = content.Load<Texture2D>(iResource);
 
-        string[] iTexT = iTextures[i].Split('_');
+        string[] iNameParts = iTextures[i].Split('_');
 
         // Textures are keyed the same way, so "parts_blank" becomes "blank". Every draw call looks
         // up these short keys.
-        this.iTex.Add(iTexT[iTexT.Length - 1], iTex);
+        this.iTex.Add(iNameParts[iNameParts.Length - 1], tex);
       }
       #endregion
 
@@ -1268,11 +1247,11 @@ namespace selnero
       };
       for (int i = 0; i < iEffects.Length; i++)
       {
-        Effect iEffect = content.Load<Effect>("Effects/" + iEffects[i]);
+        Effect effect = content.Load<Effect>("Effects/" + iEffects[i]);
 
-        string[] iTexT = iEffects[i].Split('_');
+        string[] iNameParts = iEffects[i].Split('_');
 
-        this.iEffect.Add(iTexT[iTexT.Length - 1], iEffect);
+        this.iEffect.Add(iNameParts[iNameParts.Length - 1], effect);
       }
       #endregion
 
@@ -1389,7 +1368,7 @@ namespace selnero
       }
 
       //--------------------------
-      string[] iSongResouse = new string[] 
+      string[] iSongResource = new string[] 
         {
             "ms_bgm",//0
             "ms_ending",
@@ -1400,11 +1379,11 @@ namespace selnero
             "ms_fbgm4"//6
         };//音楽
 
-      for (int i = 0; i < iSongResouse.Length; i++)
+      for (int i = 0; i < iSongResource.Length; i++)
       {
-        string[] iSndName = iSongResouse[i].Split('_');
+        string[] iSndName = iSongResource[i].Split('_');
 
-        Song iSnd = content.Load<Song>("Songs/" + iSongResouse[i]);
+        Song iSnd = content.Load<Song>("Songs/" + iSongResource[i]);
         // Songs are keyed by the part after "ms_", for example "fbgm1". The StageBgm values must
         // match these keys.
         iSong.Add(iSndName[iSndName.Length - 1], iSnd);
@@ -1656,7 +1635,7 @@ namespace selnero
       public Vector2 iPosEd;
       public Vector2 iPosSt;
       public float iSpeed = 0f;
-      public double iGtStart;
+      public double iGtEnd;
       public int iNowFrame { get; set; }
       public Rectangle iSrc = new Rectangle();
       public vAction.eActType iAType;
@@ -1671,18 +1650,18 @@ namespace selnero
         iPos = _stPos;
         iPosEd = _edPos;
         iSpeed = _eSpeed;
-        iGtStart = gt + iSpeed;
+        iGtEnd = gt + iSpeed;
         iPlayer = player;
         cColor = c;
       }
       public bool iDraw(Dictionary<string, Texture2D> dicTex, SpriteBatch sb, double ttm)
       {
-        // Progress of the animation from 0 to 1. Because iGtStart is the start time plus iSpeed,
+        // Progress of the animation from 0 to 1. Because iGtEnd is the start time plus iSpeed,
         // per is 0 when the action is created and reaches 1 after iSpeed milliseconds. For
-        // example, with gt 1000 and iSpeed 2000, iGtStart is 3000, so at ttm 2000 per is 1 - (3000
+        // example, with gt 1000 and iSpeed 2000, iGtEnd is 3000, so at ttm 2000 per is 1 - (3000
         // - 2000) / 2000 = 0.5. It is clamped so that a late or early frame never overshoots the
         // end points.
-        float per = 1 - (float)((iGtStart - ttm) / iSpeed);
+        float per = 1 - (float)((iGtEnd - ttm) / iSpeed);
         if (per < 0) per = 0;
         if (per > 1) per = 1;
 
@@ -1732,9 +1711,9 @@ namespace selnero
                 iPosEd = iPosEd + new Vector2(0, -8);
                 iAType = vAction.eActType.i02CrabBye;
                 iSpeed = 2000;
-                // iGtStart has to be rebuilt from the current time because per for the next phase
+                // iGtEnd has to be rebuilt from the current time because per for the next phase
                 // is measured against it.
-                iGtStart = ttm + iSpeed;
+                iGtEnd = ttm + iSpeed;
               }
             }
             break;
