@@ -81,7 +81,7 @@ namespace selnero
         /// </summary>
         iNone,
         /// <summary>
-        /// A step before the load request; it has no comment of its own in the enum.
+        /// A step before the load request: waits for iLoadMaeNext, then becomes iLoad.
         /// </summary>
         iLoadMae,
         /// <summary>
