@@ -166,7 +166,7 @@ namespace selnero
             foreach (var item in iHelp[iNowPage].strHelp)
             {
                 var strLine = CsLanguage.getLanguage(item);
-                iSpr.DrawString(Mgr.iFont["MSG"],  CsLanguage.getLanguage(item), vpTmp, Color.White, 0, new Vector2(0, 0), sz, SpriteEffects.None, 0);
+                iSpr.DrawString(Mgr.iFont["MSG"], strLine, vpTmp, Color.White, 0, new Vector2(0, 0), sz, SpriteEffects.None, 0);
                 // A translated line holding a line break takes extra height so the next line does
                 // not overlap it.
                 if (strLine.Contains("\n\r"))
